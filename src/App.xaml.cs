@@ -7,14 +7,9 @@ using System.Diagnostics;
 
 using SOLVEZA;
 using SOLVEZA.Model;
-using SOLVEZA.Config;
-using SOLVEZA.Style;
-using SOLVEZA.Extension;
 using SOLVEZA.Model.Attribute;
-using SOLVEZA.Style.Message;
 using System.Reflection;
 using System.Linq.Expressions;
-using SOLVEZA.Common;
 
 namespace SOLVEZA
 {

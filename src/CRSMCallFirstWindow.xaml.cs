@@ -1,5 +1,3 @@
-using SOLVEZA.DataUtility;
-using SOLVEZA.SeismicRayCal;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;

@@ -1,13 +1,6 @@
 #define DLLIMPORT
 
-using RSMACQ;
-using IXREMEXRead;
-using RSMIO;
 using System.Windows;
-using IXREMEXDataAccess.DB;
-using IXREMEXDataAccess.Config;
-using IXREMEXDataAccess.DB.ORMapping;
-using IXREMEXDataAccess;
 
 namespace SOLVEZA
 {

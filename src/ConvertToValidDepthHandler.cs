@@ -1,4 +1,3 @@
-using SOLVEZA.Constant;
 using System.Windows;
 
 namespace SOLVEZA

@@ -4,7 +4,6 @@ using SOLVEZA.View;
 using System.Windows.Media;
 using System.Windows.Input;
 using SOLVEZA.View.Setting;   //20200907 提取TimeRange对话记录。。。
-using SOLVEZA.Helper;
 using SOLVEZA.Control.Utility;
 using SOLVEZA.View.MainView.Curve;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using SOLVEZA.Helper;
 using SOLVEZA.Model.Entity;   //集度时间等。。。
 using SOLVEZA.View;
 using System.Windows;

@@ -1,4 +1,3 @@
-using SOLVEZA.Constant;
 
 namespace SOLVEZA
 {

@@ -5,7 +5,6 @@ using System.Linq;
 #region using for excel
 using Aspose.Cells;
 using System.Drawing;
-using SOLVEZA.Controls;
 #endregion
 
 namespace SOLVEZA

@@ -11,7 +11,7 @@ namespace SOLVEZA
     /// Base panel control. It holds selection, depth and highlight properties, raises bubbling
     /// routed events tagged with StaffNumber, and turns cursor pixels into sample readouts.
     /// </summary>
-    public class MyBaseStaff : Control
+    public class MyBaseStaff : System.Windows.Controls.Control
     {
         #region member Variable
         /// <summary>

@@ -2,13 +2,6 @@ using System;
 
 namespace SOLVEZA
 {
-    public enum PSTException
-    {
-        UNKNOW,
-        OPENFILE_FAIL,
-        SAVEFILE_FAIL
-    }
-
     /// <summary>
     /// Messages take the form "prefix - detail", with the detail either passed in or looked up from
     /// PSTException.

@@ -1,17 +1,11 @@
 using Aspose.Cells;
 using Microsoft.Win32;
 using SOLVEZA;
-using SOLVEZA.Control.Algorithm;
-using SOLVEZA.Control.Compent;
 using SOLVEZA.Control.Tool;
 using SOLVEZA.Control.Utility;
-using SOLVEZA.Extention;
-using SOLVEZA.Global;
 using SOLVEZA.Model;
 using SOLVEZA.Model.Attribute;
 using SOLVEZA.Model.Entity;
-using SOLVEZA.Model.Enum;
-using SOLVEZA.Model.Utility;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -13,8 +13,6 @@ using SOLVEZA.Control.Utility;
 
 namespace SOLVEZA
 {
-    public delegate void DepthChangedEventHandler(object sender, EventArgs e);
-
     /// <summary>
     /// 剖面型测线类，子类化了基类
     /// </summary>

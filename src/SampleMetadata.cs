@@ -2,28 +2,6 @@ using System.Windows;
 namespace SOLVEZA
 {
     /// <summary>
-    /// An enumeration determining how samples are saved/restored.
-    /// </summary>
-    public enum SampleMetadataOptions
-    {
-       /// <summary>
-       /// The sample metadata is ignored.
-       /// </summary>
-       None,
-
-       /// <summary>
-       /// The sample metadata affects the frame it is bound to.
-       /// </summary>
-       Local,
-
-       /// <summary>
-       /// When the sample's value changes, property changes for all frames in the frame-hierarchy
-       /// will be recorded.
-       /// </summary>
-       PropagatesUp
-    }
-
-    /// <summary>
     /// This class holds a sample's metadata.
     /// </summary>
     public class SampleMetadata : FrameworkPropertyMetadata

@@ -6,7 +6,6 @@ using System.Windows.Controls.Primitives;
 using Aspose.Words;
 using Aspose.Words.Drawing;
 using SOLVEZA.Control.Utility;
-using SOLVEZA.DataAccess;
 
 namespace SOLVEZA
 {
