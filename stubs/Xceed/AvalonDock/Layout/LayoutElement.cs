@@ -1,7 +1,8 @@
 // Stand-in for Xceed.Wpf.AvalonDock.Layout's LayoutElement, LayoutRoot and LayoutPanel (Xceed's
 // AvalonDock is not served here). Own code written from the callers (MainView.xaml(.cs),
 // ReportView.xaml): each layout element builds its own WPF view; a panel shows its panes side by
-// side (or stacked) in a Grid with splitters between them.
+// side (or stacked) in a Grid with splitters between them; a pane with nothing shown takes no room.
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Windows;
@@ -91,6 +92,7 @@ namespace Xceed.Wpf.AvalonDock.Layout
     {
         private readonly Grid _view = new Grid();
         private readonly ObservableCollection<LayoutElement> _children = new ObservableCollection<LayoutElement>();
+        private readonly List<GridSplitter> _splitters = new List<GridSplitter>();
         private Orientation _orientation = Orientation.Horizontal;
 
         public LayoutPanel()
@@ -133,7 +135,7 @@ namespace Xceed.Wpf.AvalonDock.Layout
 
         internal override void OnChildLayoutChanged()
         {
-            Rebuild();
+            UpdateTracks();
             base.OnChildLayoutChanged();
         }
 
@@ -145,7 +147,8 @@ namespace Xceed.Wpf.AvalonDock.Layout
         }
 
         /// <summary>
-        /// Lays the shown children out in equal star tracks with a splitter between neighbours.
+        /// Puts every child in its own track with a splitter between neighbours. Hidden children
+        /// stay in the tree (their content is not unloaded); UpdateTracks shrinks their track.
         /// </summary>
         private void Rebuild()
         {
@@ -153,12 +156,10 @@ namespace Xceed.Wpf.AvalonDock.Layout
             _view.Children.Clear();
             _view.ColumnDefinitions.Clear();
             _view.RowDefinitions.Clear();
-            int track = 0;
-            foreach (LayoutElement child in _children)
+            _splitters.Clear();
+            for (int i = 0; i < _children.Count; i++)
             {
-                if (!child.IsShownInLayout)
-                    continue;
-                if (track > 0)
+                if (i > 0)
                 {
                     GridSplitter splitter = new GridSplitter();
                     splitter.ResizeBehavior = GridResizeBehavior.PreviousAndNext;
@@ -174,10 +175,12 @@ namespace Xceed.Wpf.AvalonDock.Layout
                         splitter.ResizeDirection = GridResizeDirection.Rows;
                         splitter.Height = 4;
                     }
-                    AddTrack(splitter, track++, GridLength.Auto, horizontal);
+                    _splitters.Add(splitter);
+                    AddTrack(splitter, 2 * i - 1, GridLength.Auto, horizontal);
                 }
-                AddTrack(child.View, track++, new GridLength(1, GridUnitType.Star), horizontal);
+                AddTrack(_children[i].View, 2 * i, new GridLength(1, GridUnitType.Star), horizontal);
             }
+            UpdateTracks();
         }
 
         private void AddTrack(UIElement element, int track, GridLength size, bool horizontal)
@@ -195,6 +198,40 @@ namespace Xceed.Wpf.AvalonDock.Layout
                 Grid.SetColumn(element, 0);
             }
             _view.Children.Add(element);
+        }
+
+        /// <summary>
+        /// A shown child gets a star track (back to 1* when it is shown again), a hidden one none;
+        /// a splitter shows only between a shown child and a shown child before it.
+        /// </summary>
+        private void UpdateTracks()
+        {
+            bool horizontal = _orientation == Orientation.Horizontal;
+            bool shownBefore = false;
+            for (int i = 0; i < _children.Count; i++)
+            {
+                bool shown = _children[i].IsShownInLayout;
+                _children[i].View.Visibility = shown ? Visibility.Visible : Visibility.Collapsed;
+                if (horizontal)
+                {
+                    ColumnDefinition column = _view.ColumnDefinitions[2 * i];
+                    if (!shown)
+                        column.Width = new GridLength(0);
+                    else if (!column.Width.IsStar)
+                        column.Width = new GridLength(1, GridUnitType.Star);
+                }
+                else
+                {
+                    RowDefinition row = _view.RowDefinitions[2 * i];
+                    if (!shown)
+                        row.Height = new GridLength(0);
+                    else if (!row.Height.IsStar)
+                        row.Height = new GridLength(1, GridUnitType.Star);
+                }
+                if (i > 0)
+                    _splitters[i - 1].Visibility = shown && shownBefore ? Visibility.Visible : Visibility.Collapsed;
+                shownBefore = shownBefore || shown;
+            }
         }
 
         internal override XElement SaveState()
