@@ -65,8 +65,8 @@ namespace Aspose.Cells
         }
 
         /// <summary>
-        /// Freezes the rows above row and the columns left of column (rows/columns: the counts
-        /// that stay visible).
+        /// Freezes the top freezedRows rows and the left freezedColumns columns (the caller passes
+        /// 1, 0, 1, 0: the header row).
         /// </summary>
         public void FreezePanes(int row, int column, int freezedRows, int freezedColumns)
         {
