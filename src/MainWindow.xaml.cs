@@ -136,7 +136,7 @@ namespace SOLVEZA
 
         private void OnAboutClick(object sender, RoutedEventArgs e)
         {
-            AboutWindow.Show(this, myAppVersionInfo.AppName, myAppVersionInfo.AppName, myAppVersionInfo.AppVersion);
+            AboutWindow.Show(this, "About", myAppVersionInfo.AppName, myAppVersionInfo.AppVersion);
         }
         #endregion
 
