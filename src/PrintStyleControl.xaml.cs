@@ -71,7 +71,7 @@ namespace SOLVEZA
         {
             if (!this.CheckGraphItem())
             {
-                this.myMessageBox.Show(CLanguageHelper.FromResourceDictionary("MessageBox.PrintContent.Check") as string);
+                myMessageBox.Show(CLanguageHelper.FromResourceDictionary("MessageBox.PrintContent.Check") as string);
                 CheckBox ckk = sender as CheckBox;
                 if (ckk != null)
                 {
