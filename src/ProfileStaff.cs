@@ -662,7 +662,7 @@ namespace SOLVEZA
             IsEnablePaste = false;
         }
 
-        private void OnCopy(object sender, RoutedEventArgs e)
+        public void OnCopy(object sender, RoutedEventArgs e)
         {
             e.Handled = true;
             _CopyStaff = -1;
@@ -674,7 +674,7 @@ namespace SOLVEZA
             this.InvalidateVisual();
         }
 
-        private void OnPaste(object sender, RoutedEventArgs e)
+        public void OnPaste(object sender, RoutedEventArgs e)
         {
             e.Handled = true;
             _PasteItem = SelectedIndex;
