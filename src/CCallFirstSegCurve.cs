@@ -199,7 +199,7 @@ namespace SOLVEZA
                 // The first label is top-aligned so it is not clipped at the top edge. The others
                 // are centred on their tick.
                 fStartPointY = nBigRulerIndex == 0 ? fRulerHeight : (float)(fRulerHeight - singleStringSize.Height / 2);
-                if (MyMath.GreaterThan(fStartPointY, _bitmapFullHeight - singleStringSize.Height * 1.1) || MyMath.GreaterThanEqual(fBigRulerValue, _maxY))
+                if (MyMath.GreaterThan(fStartPointY, _bitmapFullHeight - singleStringSize.Height * 1.1f) || MyMath.GreaterThanEqual(fBigRulerValue, _maxY))
                 {
                     continue;
                 }

@@ -53,7 +53,7 @@ namespace SOLVEZA
         protected override void OnInitialized(EventArgs e)
         {
             base.OnInitialized(e);
-            this.IsInDesignMode();
+            ShareElement.IsInDesignMode(this);
         }
 
         public override void OnApplyTemplate()
@@ -203,7 +203,7 @@ namespace SOLVEZA
             this._topMarginPixel = _fHorAxisHeightPixel + _borderThickness;
             this._rightMarginPixel = (float)DrawImageTool.IndependentdeviceToPixel(_dRightMargin);
             //获取数据的最大最小值
-            List<DataElement> items = this.Items;
+            List<DataElement> items = this.GetRelevantDatas();
             // The amplitude range runs from zero, so _maxY alone sets the vertical scale.
             this._minY = 0;
             this._maxY = GetCurrentDataMax(this._dataEle);
@@ -279,7 +279,7 @@ namespace SOLVEZA
         protected override void DrawWave(Graphics backBufferGraphics)
         {
             base.DrawWave(backBufferGraphics);
-            if (this.IsInDesignMode())
+            if (ShareElement.IsInDesignMode(this))
                 return;
 
             if (null == this._dataEle || this._dataEle.IsInvalid())

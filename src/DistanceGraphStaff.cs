@@ -150,8 +150,8 @@ namespace SOLVEZA
             if (null == App.ParallelSeismicFile || !App.ParallelSeismicFile.IsOpen) { return; }
             ExperimentParameter expPara = App.ParallelSeismicFile.ExperimentPara;
             float fDepth = this.ToDepth(pt.Y);
-            float startDepth = App.ParallelSeismicFile.MinDepth;
-            float endDepth = App.ParallelSeismicFile.MaxDepth;
+            float startDepth = App.ParallelSeismicFile.get_MinDepth();
+            float endDepth = App.ParallelSeismicFile.get_MaxDepth();
 
             // The selection moves only for clicks inside the file's depth range when the depth
             // step is non-zero. The trend-line press is passed on in every case.
@@ -286,8 +286,8 @@ namespace SOLVEZA
                     lineStartPoint = ConvertPt(ptfStart);
                     lineEndPoint = ConvertPt(ptfEnd);
                     // The md start gets a label only when the plotted start was labelled in this
-                    // iteration, and never for axis-torsion lines.
-                    if (bDrawStartPt && !MyMath.Equal(ptfStart.y, lstTrendLine[i].StartPt.y) && eTrendLineType.AXISTORSION != lstTrendLine[i].LineType)
+                    // iteration, and never for pile-body lines.
+                    if (bDrawStartPt && !MyMath.Equal(ptfStart.y, lstTrendLine[i].StartPt.y) && eTrendLineType.PILEBODY != lstTrendLine[i].LineType)
                     {
                         DrawPointInfo(drawingContext, lineStartPoint, ptfStart, false);
                     }
@@ -645,9 +645,9 @@ namespace SOLVEZA
                     if (nLineTypeIdx != 1 || !(Math.Max(5, deltaDepth) < dbSegment))
                     {
                         ++liCount;
-                        // Axis-torsion lines need 10 nearby points and bearing-layer lines need 3.
+                        // Pile-body lines need 10 nearby points and bearing-layer lines need 3.
                         // Any other type never passes this loop and ends up false.
-                        if (eTrendLineType.AXISTORSION == eLineType && 10 <= liCount)
+                        if (eTrendLineType.PILEBODY == eLineType && 10 <= liCount)
                         {
                             return true;
                         }

@@ -181,7 +181,7 @@ namespace SOLVEZA
         {
             get
             {
-                return (int)eGraphMode.DISTANCE;
+                return (int)GRAPHMODE.ScatterMode;
             }
         }
     }

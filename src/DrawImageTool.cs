@@ -1189,9 +1189,9 @@ namespace SOLVEZA
                 graphics.DrawEllipse(swPen, new System.Drawing.RectangleF(startpt.X - 5f, startpt.Y - 5, 10, 10));
                 graphics.DrawEllipse(swPen, new System.Drawing.RectangleF(endpt.X - 5f, endpt.Y - 5, 10, 10));
 
-                // Rock stratum lines extend up to the top of the plot and bearing layer lines down
+                // Pile-body lines extend up to the top of the plot and bearing layer lines down
                 // to the bottom edge; other types span only their own depths.
-                if (_trendLines[i].LineType == eTrendLineType.ROCKSTRATUM)
+                if (_trendLines[i].LineType == eTrendLineType.PILEBODY)
                 {
                     System.Drawing.PointF tmp = new System.Drawing.PointF(startpt.X, 1.0f);
                     if (isDrawRuler)

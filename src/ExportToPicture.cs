@@ -167,7 +167,7 @@ namespace SOLVEZA
                     DrawImageTool.DrawHalfBorder(backBufferGraphics, X, Y, nWidth, nHeight, pen, false);
 
                     //cell的内容
-                    if (item.ContentType == PageCellContentType.TEXT)
+                    if (item.ContentType == ParameterTableCellItem.IXREMEXCellContentType.Text)
                     {
                         DrawImageTool.DrawMyString(backBufferGraphics, item.CellContent, X, Y, nWidth, nHeight, cellFont, brush, 0, true);
                     }

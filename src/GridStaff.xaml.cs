@@ -553,7 +553,7 @@ namespace SOLVEZA
             }
 
             int nCurSelI = e.SelectedIndex;
-            RangeInfo curRange = e.Ranges;
+            MySelectRanges curRange = e.Ranges;
             // Every active profile selects the same row index, keeping depths aligned across
             // columns.
             for (int index = 0; index < _curProfileCount; index++)
@@ -800,7 +800,7 @@ namespace SOLVEZA
 
         public int StaffType
         {
-            get { return (int)PFileDisplayMode.Mode_Single; }
+            get { return (int)PROFILEDISPLAYMODE.GridMode; }
         }
     }
 

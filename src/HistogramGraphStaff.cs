@@ -93,7 +93,7 @@ namespace SOLVEZA
             {
                 DrawTrendLine(drawingContext);
 
-                float fMinDepth = App.ParallelSeismicFile.MinDepth;
+                float fMinDepth = App.ParallelSeismicFile.get_MinDepth();
 
                 // Mouse readout converts pixels back to chart units. For example, at 20 px per
                 // metre, Y = 300 gives H = 15.00 m; at 0.1 px per m/s, X = 250 gives V = 2500 m/s.
@@ -185,8 +185,8 @@ namespace SOLVEZA
             #region
             float fDepth = (float)(pt.Y / _pixelRadioY);
 
-            float fMinDepth = App.ParallelSeismicFile.MinDepth;
-            float fMaxDepth = App.ParallelSeismicFile.MaxDepth;
+            float fMinDepth = App.ParallelSeismicFile.get_MinDepth();
+            float fMaxDepth = App.ParallelSeismicFile.get_MaxDepth();
 
             // Clicks outside the file's depth range, or when ShiftDepth is zero, leave the
             // selection unchanged and raise no event.
@@ -254,7 +254,7 @@ namespace SOLVEZA
                 // The X axis spans 0 to 1.5 × MaxVp to leave room on the right. For example, MaxVp
                 // 4000 gives 6000 m/s over 600 px, which is 0.1 px per m/s. AdjustTopRuler uses
                 // the same factor, so change both together.
-                TotalTimes = App.ParallelSeismicFile.MaxVp * 1.5f;
+                TotalTimes = App.ParallelSeismicFile.get_MaxVp() * 1.5f;
                 // The larger of start and end depth maps onto the whole height.
                 TotalDepth = Math.Max(pExperimentPara.EndDepth, pExperimentPara.StartDepth);
 
@@ -333,7 +333,7 @@ namespace SOLVEZA
             Point pt1 = new Point(_delayX, 0);
             Point pt2 = new Point();
 
-            float fShiftJudgeDepth = App.ParallelSeismicFile.ShiftDepth / 1000f;
+            float fShiftJudgeDepth = App.ParallelSeismicFile.get_ShiftDepth() / 1000f;
             float _pixelRadioYY = _pixelRadioY;
 
             int PreSel = -1;
@@ -486,7 +486,7 @@ namespace SOLVEZA
                 drawingContext.DrawEllipse(null, pen, ptEnd, 5, 5);
 
                 //开大到
-                if (trendLines[i].LineType == eTrendLineType.OPEN_SDEPTH_BIG)
+                if (trendLines[i].LineType == eTrendLineType.PILEBODY)
                 {
                     // This type of line is extended up to the top edge.
                     Point ftpPt = new Point(ptSart.X, 0);
@@ -590,7 +590,7 @@ namespace SOLVEZA
 
         private Point ConvertToPoint(TrendPointF pft, double _slope)
         {
-            float fMinDepth = App.ParallelSeismicFile.MinDepth;
+            float fMinDepth = App.ParallelSeismicFile.get_MinDepth();
             float fShiftDepth = App.ParallelSeismicFile.ExperimentPara.ShiftDepth;
             float fAdccuracy = (App.ParallelSeismicFile.ExperimentPara.SampleInterval / (1000 * 1000));
 

@@ -144,7 +144,7 @@ namespace SOLVEZA
 
             // Must use the same 1.5 factor as the graph's X scale, or the ruler and the chart
             // disagree.
-            alexTop.GraduationEnd = _pstFile.MaxVp * 1.5f;
+            alexTop.GraduationEnd = _pstFile.get_MaxVp() * 1.5f;
             alexTop.GraduationStep = alexTop.GraduationEnd / 100;
         }
 
@@ -180,7 +180,7 @@ namespace SOLVEZA
 
         public int StaffType
         {
-            get { return (int)TDisplaySetting.PST.MODE_HISTOGRAM; }
+            get { return (int)GRAPHMODE.Histogram; }
         }
     }
 }

@@ -278,7 +278,7 @@ namespace SOLVEZA
                     int nIndex = (int)((_currentPt.X - _delayX) / _pixelRadioX + 0.5);
                     if (nIndex >= 0 && nIndex < para.SampleLength)
                     {
-                        if (App.DisplaySetting.WaveMode == SingeWaveMode.TIME)
+                        if (App.DisplaySetting.WaveMode == WAVEMODE.Time)
                         {
                             // Ts = SampleInterval × index / 1000. Interval 10 at index 50 gives
                             // 0.5.

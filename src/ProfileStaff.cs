@@ -200,7 +200,7 @@ namespace SOLVEZA
                         pen = new Pen(new SolidColorBrush(Colors.Black), 1.0);
                         float y = 0;
 
-                        float fsftDepth = App.ParallelSeismicFile.ShiftDepth;
+                        float fsftDepth = App.ParallelSeismicFile.get_ShiftDepth();
 
                         if (_dataEle != null)
                         {
@@ -523,8 +523,8 @@ namespace SOLVEZA
             //计算当前测线深度道个数
             _deepCount = App.ParallelSeismicFile.DeepDataCount();
 
-            _fStartDepth = App.ParallelSeismicFile.MinDepth;
-            _fEndDepth = App.ParallelSeismicFile.MaxDepth;
+            _fStartDepth = App.ParallelSeismicFile.get_MinDepth();
+            _fEndDepth = App.ParallelSeismicFile.get_MaxDepth();
             _fLastShift = App.ParallelSeismicFile.ShiftLayers.getLastShiftDepth();
             // This is an even split used as a fallback only; each drawing loop replaces _swHeight
             // per trace through getCurDepthSWHeight. If DeepDataCount returns 0 the result is
@@ -600,8 +600,8 @@ namespace SOLVEZA
             ExperimentParameter para = App.ParallelSeismicFile.ExperimentPara;
             float fInterval = para.SampleInterval;
 
-            _fStartDepth = App.ParallelSeismicFile.MinDepth;
-            _fEndDepth = App.ParallelSeismicFile.MaxDepth;
+            _fStartDepth = App.ParallelSeismicFile.get_MinDepth();
+            _fEndDepth = App.ParallelSeismicFile.get_MaxDepth();
             _fLastShift = App.ParallelSeismicFile.ShiftLayers.getLastShiftDepth();
             _fullbitmap.Lock();
             _wavebitmap.Lock();

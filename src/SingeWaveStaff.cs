@@ -312,7 +312,7 @@ namespace SOLVEZA
                     }
                     if (_dataEle != null && !_dataEle.IsInvalid())
                     {
-                        if (App.DisplaySetting.WaveMode == WAVEMODE.TimeDomain)
+                        if (App.DisplaySetting.WaveMode == WAVEMODE.Time)
                         {
                             DrawTimeDomain(backBufferGraphics, bmpWidth, bmpHeight);
                         }

@@ -1,6 +1,5 @@
 namespace SOLVEZA
 {
-    using SOLVEZA.Common;
     using SOLVEZA.Control.Utility;
     using System;
     using System.Windows;
@@ -491,7 +490,7 @@ namespace SOLVEZA
         private int SpecialSort(eTrendLineType lineType)
         {
             // Ranks: DEFECT is 0, BEARINGLAYER is 1, and any other type is 2.
-            if (lineType == eTrendLineType.DEFECT)
+            if (lineType == eTrendLineType.DEFECTS)
             {
                 return 0;
             }

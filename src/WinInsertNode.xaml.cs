@@ -62,7 +62,7 @@ namespace SOLVEZA
                 this.rBtnInsertBack.IsEnabled = false;
             }
             // Room on the chosen side, used as the exclusive upper limit for the distance.
-            float fStep = (App.PSTConfig.InsertNodePos == (int)eINSERTNODEPOS.FORWARD ? _fMaxStepDepthPre : _fMaxStepDepthNext);
+            float fStep = (App.PSTConfig.InsertNodePos == (int)eINSERTNODEPOS.INSERT_FORWARD ? _fMaxStepDepthPre : _fMaxStepDepthNext);
 
             _distanceRuler = this.ruleDistance;
             _distanceRuler.MaxValue = fStep;
@@ -79,7 +79,7 @@ namespace SOLVEZA
             }
             this.labelCur.Content = CLanguageHelper.FromResourceDictionary("DlgInsertNode.CurrentDepth") + string.Format("{0:F2}m", fSelDepth);
             this.txtBlockShiftLayers.Text = App.ParallelSeismicFile.ShiftLayers.ToString();
-            if (App.PSTConfig.InsertNodePos == (int)eINSERTNODEPOS.FORWARD)
+            if (App.PSTConfig.InsertNodePos == (int)eINSERTNODEPOS.INSERT_FORWARD)
             {
                 this.rBtnInsertForward.IsChecked = true;
             }
@@ -110,7 +110,7 @@ namespace SOLVEZA
             }
             // The distance is already in App.PSTConfig through the PropertyChanged binding; only
             // the side is written on OK.
-            App.PSTConfig.InsertNodePos = (this.rBtnInsertForward.IsChecked == true) ? (int)eINSERTNODEPOS.FORWARD : (int)eINSERTNODEPOS.BACK;
+            App.PSTConfig.InsertNodePos = (this.rBtnInsertForward.IsChecked == true) ? (int)eINSERTNODEPOS.INSERT_FORWARD : (int)eINSERTNODEPOS.INSERT_BACK;
             this._bPressedOk = true;
             this.DialogResult = true;
         }

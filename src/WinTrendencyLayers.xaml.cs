@@ -47,7 +47,7 @@ namespace SOLVEZA
             this._layers.PropertyChanged += new PropertyChangedEventHandler(OnLayersPropertyChanged);
             this.DataContext = this._layers;
             //binding with validation.
-            float fRangeValue =  App.ParallelSeismicFile.MinDepth;
+            float fRangeValue =  App.ParallelSeismicFile.get_MinDepth();
             this._PBSRuler = new CDepthRangeValidationRule() { MinValue = fRangeValue, MaxValue = _layers.PBEndDepth};
             Binding PBSBinding = new Binding("PBStartDepth") { UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged,NotifyOnValidationError = true,Converter= new FloatDepth2TextConverter() };
             PBSBinding.ValidationRules.Add(_PBSRuler);
@@ -63,7 +63,7 @@ namespace SOLVEZA
             BLBinding.ValidationRules.Add(_BLRuler);
             this.txtBLStartD.SetBinding(TextBox.TextProperty, BLBinding);
 
-            fRangeValue = App.ParallelSeismicFile.MaxDepth;
+            fRangeValue = App.ParallelSeismicFile.get_MaxDepth();
             this._BLERuler = new CDepthRangeValidationRule() { MinValue = _layers.BLStartDepth, MaxValue = fRangeValue};
             Binding BLEBinding = new Binding("BLEndDepth") { UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged ,NotifyOnValidationError = true,Converter= new FloatDepth2TextConverter()};
             BLEBinding.ValidationRules.Add(_BLERuler);

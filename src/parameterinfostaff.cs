@@ -59,7 +59,7 @@ namespace SOLVEZA
         public void UpdateSeimicSource()
         {
             // Only CHS gets the Chinese picture; every other language uses the en-US image.
-            if (App.DisplaySetting.Language == eLanaguageMode.CHS)
+            if (App.DisplaySetting.Language == ELanguage.Chinese)
             {
                 this.ImgSeismic.Source = new BitmapImage(new Uri("/SOLVEZA;component/Images/vibration.png", UriKind.Relative));
             }

@@ -123,7 +123,7 @@ namespace SOLVEZA.Control.Print
                 double dCellHeight;
                 double dCellWidth;
 
-                if (cellItem.ContentType == CellContentType.TXT)
+                if (cellItem.ContentType == ParameterTableCellItem.IXREMEXCellContentType.Text)
                 {
                     dCellWidth = (float)pageItem.GetCellWidth();
                     dCellHeight = (float)pageItem.LineHeight();

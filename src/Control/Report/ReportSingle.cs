@@ -702,7 +702,7 @@ namespace SOLVEZA.Control.Report
 
         private void HeaderValuseFromFile(string[] arrHeaderValues)
         {
-            ProjectPara proParameter = _pstFileTmp.ProParameter;
+            ProjectParamerter proParameter = _pstFileTmp.ProParameter;
             arrHeaderValues[0] = proParameter.ProName;
             arrHeaderValues[1] = proParameter.TestDate;
             arrHeaderValues[2] = proParameter.TestUnits;

@@ -8,7 +8,7 @@ namespace SOLVEZA.Model.Attribute
     /// </summary>
     public class ShowPointsNumAttribute : System.Attribute
     {
-        private ShowPointsNumTypes _showPointsNumType = ShowPointsNumTypes.None;
+        private ShowPointsNumTypes _showPointsNumType = ShowPointsNumTypes.Normal;
         private int _maxShowPointsNum = 0;
 
         public ShowPointsNumAttribute(ShowPointsNumTypes showPointsNumType, int maxShowPointsNum)
