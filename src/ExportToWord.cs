@@ -584,7 +584,7 @@ namespace SOLVEZA
             }
             else if (3 == App.PrintPageInfo.PageNumType || 4 == App.PrintPageInfo.PageNumType)
             {
-                if (App.AppLanguage == LanguageType.Chinese)
+                if (App.AppLanguage == ELanguage.Chinese)
                 {
                     strF = "第";
                     strP = "页";
@@ -604,10 +604,10 @@ namespace SOLVEZA
             // Type 4 adds the total page count after the current page.
             if (4 == App.PrintPageInfo.PageNumType)
             {
-                if (App.AppLanguage == LanguageType.Chinese)
+                if (App.AppLanguage == ELanguage.Chinese)
                     builder.Write("共");
                 builder.InsertField("NumPages");
-                if (App.AppLanguage == LanguageType.Chinese)
+                if (App.AppLanguage == ELanguage.Chinese)
                     builder.Write("页");
             }
         }
