@@ -187,8 +187,8 @@ namespace SOLVEZA
             }
             wave_alexLeft.Clear();
             ExperimentParameter expPara = _pstFile.ExperimentPara;
-            wave_alexLeft.GraduationBeg = _pstFile.MinDepth;
-            wave_alexLeft.GraduationEnd = _pstFile.MaxDepth + _pstFile.ShiftLayers.getLastShiftDepth();
+            wave_alexLeft.GraduationBeg = _pstFile.get_MinDepth();
+            wave_alexLeft.GraduationEnd = _pstFile.get_MaxDepth() + _pstFile.ShiftLayers.getLastShiftDepth();
             wave_alexLeft.GraduationStep = expPara.ShiftDepth * (float)1 / (float)1000;
             if (null != _pstFile.ShiftLayers)
             {
