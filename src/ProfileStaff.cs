@@ -835,7 +835,7 @@ namespace SOLVEZA
             }
             // The sample index is rounded from the position and the sample interval. A NaN or zero
             // interval is guarded above and returns index 0.
-            return (int)Math.Round((TimeToX((float)(X_pos)) / _fInterval));
+            return (int)Math.Round((ToTime(X_pos) / _fInterval));
         }
 
         private void InitializedContextMenu()
