@@ -158,7 +158,6 @@ namespace SOLVEZA
             {
                 mainView.HandleOpenFile();
                 mainView.UpdateAllView(RefreshStaffMode.RefreshAll);
-                mainView.UpdateParameter(false);
                 UpdateProject(PstFile.FilePath);
             }
             CustomWait.Stop();
@@ -185,7 +184,8 @@ namespace SOLVEZA
 
         /// <summary>
         /// 文件所在目录即项目目录：换目录时打开或新建该目录的项目，
-        /// 同目录的新文件加入列表，已在列表中的文件刷新其信息；然后刷新文件树
+        /// 同目录的新文件加入列表，已在列表中的文件刷新其信息；
+        /// 然后刷新参数面板（按面板的排序方式排列文件列表）和文件树
         /// </summary>
         private void UpdateProject(string path)
         {
@@ -211,6 +211,7 @@ namespace SOLVEZA
             {
                 project.UpdateFileInfo(path);
             }
+            mainView.UpdateParameter(false);
             mainView.UpdateFileTree();
             txtStatus.Text = path;
         }
