@@ -51,7 +51,7 @@ namespace SOLVEZA
                 }
                 bool bPST = false;
                 fs.Read(_array, 0, 40);
-                string sHeader = Encoding.ASCII.GetString(_array, 0, 7);// "IXREMEX-PST",
+                string sHeader = Encoding.ASCII.GetString(_array, 0, 11);// "IXREMEX-PST",
 
                 // STRUCTWAVE
                 //Header 40 bytes[0,40) : coriginalfilepathname[0,24), 

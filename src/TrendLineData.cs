@@ -489,8 +489,8 @@ namespace SOLVEZA
         /// </summary>
         private int SpecialSort(eTrendLineType lineType)
         {
-            // Ranks: DEFECT is 0, BEARINGLAYER is 1, and any other type is 2.
-            if (lineType == eTrendLineType.DEFECTS)
+            // Ranks: PILEBODY is 0, BEARINGLAYER is 1, and any other type is 2.
+            if (lineType == eTrendLineType.PILEBODY)
             {
                 return 0;
             }
