@@ -67,5 +67,16 @@ namespace SOLVEZA.Tests
             Assert.Equal(2, project.FileLst.Size());
             Assert.False(project.IsProjectFile(otherXml));
         }
+
+        [Fact]
+        public void Saving_a_listed_file_again_refreshes_its_entry()
+        {
+            string path = TestPst.Write(_dir, "B1.pst", "B1");
+            PST_Project project = new PST_Project();
+            project.CreateProject(_dir);
+            TestPst.Write(_dir, "B1.pst", "B1-A");
+            project.UpdateFileInfo(path);
+            Assert.Equal("B1-A", project.FileLst[0].BoltNum);
+        }
     }
 }
