@@ -200,7 +200,7 @@ namespace SOLVEZA
                         pen = new Pen(new SolidColorBrush(Colors.Black), 1.0);
                         float y = 0;
 
-                        float fsftDepth = App.ParallelSeismicFile.ShiftDepth;
+                        float fsftDepth = App.ParallelSeismicFile.get_ShiftDepth();
 
                         if (_dataEle != null)
                         {
@@ -523,8 +523,8 @@ namespace SOLVEZA
             //计算当前测线深度道个数
             _deepCount = App.ParallelSeismicFile.DeepDataCount();
 
-            _fStartDepth = App.ParallelSeismicFile.MinDepth;
-            _fEndDepth = App.ParallelSeismicFile.MaxDepth;
+            _fStartDepth = App.ParallelSeismicFile.get_MinDepth();
+            _fEndDepth = App.ParallelSeismicFile.get_MaxDepth();
             _fLastShift = App.ParallelSeismicFile.ShiftLayers.getLastShiftDepth();
             // This is an even split used as a fallback only; each drawing loop replaces _swHeight
             // per trace through getCurDepthSWHeight. If DeepDataCount returns 0 the result is
@@ -600,8 +600,8 @@ namespace SOLVEZA
             ExperimentParameter para = App.ParallelSeismicFile.ExperimentPara;
             float fInterval = para.SampleInterval;
 
-            _fStartDepth = App.ParallelSeismicFile.MinDepth;
-            _fEndDepth = App.ParallelSeismicFile.MaxDepth;
+            _fStartDepth = App.ParallelSeismicFile.get_MinDepth();
+            _fEndDepth = App.ParallelSeismicFile.get_MaxDepth();
             _fLastShift = App.ParallelSeismicFile.ShiftLayers.getLastShiftDepth();
             _fullbitmap.Lock();
             _wavebitmap.Lock();
@@ -662,7 +662,7 @@ namespace SOLVEZA
             IsEnablePaste = false;
         }
 
-        private void OnCopy(object sender, RoutedEventArgs e)
+        public void OnCopy(object sender, RoutedEventArgs e)
         {
             e.Handled = true;
             _CopyStaff = -1;
@@ -674,7 +674,7 @@ namespace SOLVEZA
             this.InvalidateVisual();
         }
 
-        private void OnPaste(object sender, RoutedEventArgs e)
+        public void OnPaste(object sender, RoutedEventArgs e)
         {
             e.Handled = true;
             _PasteItem = SelectedIndex;
@@ -835,7 +835,7 @@ namespace SOLVEZA
             }
             // The sample index is rounded from the position and the sample interval. A NaN or zero
             // interval is guarded above and returns index 0.
-            return (int)Math.Round((TimeToX((float)(X_pos)) / _fInterval));
+            return (int)Math.Round((ToTime(X_pos) / _fInterval));
         }
 
         private void InitializedContextMenu()
