@@ -26,11 +26,11 @@ namespace SOLVEZA.Tests
             using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
                 FileVersion version = new FileVersion();
-                fs.Read(buf, 0, 40);
+                fs.ReadExactly(buf, 0, 40);
                 Assert.True(version.ParseFileVersion(buf, 40));
                 Assert.Equal(myAppVersionInfo.AppVersion, version.VersionString);
                 int[] seg = new int[6];
-                fs.Read(buf, 0, 24);
+                fs.ReadExactly(buf, 0, 24);
                 Buffer.BlockCopy(buf, 0, seg, 0, 24);
 
                 ProjectParamerter pro = new ProjectParamerter();
@@ -45,7 +45,7 @@ namespace SOLVEZA.Tests
                 List<SectionDataCollection> sections = new List<SectionDataCollection>();
                 for (int i = 0, n = BitConverter.ToInt32(buf, 0), len = BitConverter.ToInt32(buf, 4); i < n; i++)
                 {
-                    fs.Read(buf, 0, len);
+                    fs.ReadExactly(buf, 0, len);
                     sections.Add(new SectionDataCollection((char)buf[0]));
                 }
 
@@ -55,7 +55,7 @@ namespace SOLVEZA.Tests
                 for (int j = 0; j < deepCount * sections.Count; j++)
                 {
                     Array.Clear(buf, 0, recLen);
-                    fs.Read(buf, 0, recLen);
+                    fs.ReadExactly(buf, 0, recLen);
                     DataElement ele = new DataElement(buf, exp.SampleInterval, exp.SampleLength);
                     sections.Find(s => s.SectionFlag == ele.DeepFlag)?.AddDataElement(ele, exp.ShiftDirection);
                 }
@@ -77,27 +77,27 @@ namespace SOLVEZA.Tests
             byte[] buf = new byte[40000];
             using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
-                fs.Read(buf, 0, 40);
+                fs.ReadExactly(buf, 0, 40);
                 FileVersion version = new FileVersion();
                 version.ParseFileVersion(buf, 40);
                 int[] seg = new int[6];
-                fs.Read(buf, 0, 24);
+                fs.ReadExactly(buf, 0, 24);
                 Buffer.BlockCopy(buf, 0, seg, 0, 24);
                 Assert.True(seg[4] > seg[3]);
 
                 Segment(fs, buf, seg[4], "FXXX", 256);
                 Assert.Equal("Complete pile", Encoding.Unicode.GetString(buf, 0, 256).TrimEnd('\0'));
-                fs.Read(buf, 0, 100);
+                fs.ReadExactly(buf, 0, 100);
                 AnalyzedParameters ana = new AnalyzedParameters();
                 Assert.True(ana.Initialized(buf, version.VersionString));
                 Assert.Equal((512f, 3, 1), (ana.MaximumTime, ana.StretchCompressGrear, ana.CurGrearI));
 
-                fs.Read(buf, 0, 8);
+                fs.ReadExactly(buf, 0, 8);
                 int count = BitConverter.ToInt32(buf, 0), len = BitConverter.ToInt32(buf, 4);
                 AnalyzedTrendLine lines = new AnalyzedTrendLine();
                 for (int l = 0; l < count; l++)
                 {
-                    fs.Read(buf, 0, len);
+                    fs.ReadExactly(buf, 0, len);
                     lines.PushBack(new TrendLineData(buf, len));
                 }
                 lines.Sort();
@@ -142,10 +142,10 @@ namespace SOLVEZA.Tests
         private static byte[] Segment(FileStream fs, byte[] buf, int offset, string marker, int length)
         {
             fs.Seek(offset, SeekOrigin.Begin);
-            fs.Read(buf, 0, 4);
+            fs.ReadExactly(buf, 0, 4);
             Assert.Equal(marker, Encoding.ASCII.GetString(buf, 0, 4));
             Array.Clear(buf, 0, length);
-            fs.Read(buf, 0, length);
+            fs.ReadExactly(buf, 0, length);
             return buf;
         }
 
