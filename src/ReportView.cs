@@ -192,7 +192,7 @@ namespace SOLVEZA
                 FlowDocument flowDoc = PrintPreviewWindow.LoadDocumentAndRender("\\Control\\Print\\ReportDocument.xaml", ((ReportSingle)_reportBuilder).PageItems, new ReportDocumentRenderer());
                 // Printing is queued at ApplicationIdle so the document finishes layout before
                 // pagination.
-                this.Dispatcher.BeginInvoke(new DoPrintMethod(DoPrint), DispatcherPriority.ApplicationIdle, printDlg, ((IDocumentPaginatorSource)flowDoc).DocumentPaginator);
+                this.Dispatcher.BeginInvoke(new DoPrintMethod(DoPrint), DispatcherPriority.ApplicationIdle, printDlg, new PaginatorHeaderFooter(((IDocumentPaginatorSource)flowDoc).DocumentPaginator));
             }
         }
         /// <summary>
