@@ -123,6 +123,8 @@ namespace SOLVEZA
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             DrawImageTool.GetScreenScaleRate();
+            // 停靠窗格与文档页的标题只由 UpdateLanguage 设置
+            mainView.UpdateLanguage();
             if (App.IsArgsOpenFile)
             {
                 HanleOpenFile(App.ArgsOpenFile, false);
