@@ -160,7 +160,8 @@ namespace SOLVEZA
 
         private void ResetAlexGraduation()
         {
-            float totalTime = App.ParallelSeismicFile.get_TotalTime();
+            // 与 ProfileStaff、SingeWaveStaff 相同，按拉伸/压缩后显示的时长（us 转为 ms）
+            float totalTime = App.ParallelSeismicFile.ShowTimeLength() / 1000f;
             float sampleInterval = App.ParallelSeismicFile.ExperimentPara.SampleInterval / 1000f;
             for (int index = 0; index < 4; index++)
             {
