@@ -376,6 +376,13 @@ namespace SOLVEZA
 
         private void DoFitTrendency()
         {
+            // 尚未设置分层（全为 0）时，桩身段从最小深度起、持力层段到最大深度止，
+            // 否则对话框各深度的校验范围上限为 0，输入任何深度都不通过
+            if (App.DisplaySetting.BLEndDepth == 0f)
+            {
+                App.DisplaySetting.PBStartDepth = App.DisplaySetting.PBEndDepth = PstFile.get_MinDepth();
+                App.DisplaySetting.BLStartDepth = App.DisplaySetting.BLEndDepth = PstFile.get_MaxDepth();
+            }
             WinTrendencyLayers dlg = new WinTrendencyLayers(App.DisplaySetting.PBStartDepth, App.DisplaySetting.PBEndDepth, App.DisplaySetting.BLStartDepth, App.DisplaySetting.BLEndDepth) { Owner = this };
             if (dlg.ShowDialog() == true && PstFile.DoFitTrendency())
             {
