@@ -253,9 +253,8 @@ namespace SOLVEZA
             TM = (float)PrintPageInfo.MillimetersToPixels(App.PrintPageInfo.TopMargin);
             if (App.PrintPageInfo.IsCheckHead)
             {//页眉
-                // With a header enabled, its height is added to the left margin, not the top
-                // margin.
-                LM += (float)PrintPageInfo.MillimetersToPixels(App.PrintPageInfo.CalculateHeaderHeight());
+                // With a header enabled, its height is added to the top margin.
+                TM += (float)PrintPageInfo.MillimetersToPixels(App.PrintPageInfo.CalculateHeaderHeight());
             }
             _htablerowcount = App.PrintContentSetting.CalculateTableRow();
 

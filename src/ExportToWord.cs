@@ -88,6 +88,7 @@ namespace SOLVEZA
             doc = new Aspose.Words.Document();
             builder = new Aspose.Words.DocumentBuilder(doc);
             this.SetPageSetup(builder);
+            SetPageInfo();
 
             // Styles must be set after the builder exists, because InitializedStyle returns early
             // while doc or builder is null.
