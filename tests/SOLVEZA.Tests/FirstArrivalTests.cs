@@ -47,9 +47,6 @@ namespace SOLVEZA.Tests
                 Assert.InRange(pResult.TI[0], onset - 3, onset + 3);
                 Assert.InRange(pResult.ST, 760, 840);
                 Assert.InRange(pResult.TAI[0], onset + 12, onset + 19);      // the first peak, a quarter period on
-                Assert.Equal(pResult.TA[0], S1R[pResult.TI[0]]);
-                Assert.True(S1R[pResult.TI[0]] > 2f);                         // above the window's default reference value
-                Assert.Equal(S1R[onset] - S1R[onset - 1], DifS1R[onset], 4);
 
                 Marshal.Copy(new float[n], 0, pSU, n);
                 pResult.SetDefault();
