@@ -1,7 +1,10 @@
 using System;
+using System.IO;
+using System.IO.Packaging;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using System.Windows.Xps.Packaging;
 
 namespace SOLVEZA.Control.Print
 {
@@ -20,10 +23,18 @@ namespace SOLVEZA.Control.Print
             Height = 1000;
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
 
-            FlowDocumentPageViewer viewer = new FlowDocumentPageViewer();
-            viewer.Document = LoadDocumentAndRender(strTmplName, data, renderer);
-            Content = viewer;
+            // 与直通打印相同，经 PaginatorHeaderFooter 加上页眉页脚后写成内存中的 XPS 再显示
+            FlowDocument doc = LoadDocumentAndRender(strTmplName, data, renderer);
+            Package package = Package.Open(new MemoryStream(), FileMode.Create, FileAccess.ReadWrite);
+            PackageStore.RemovePackage(_packageUri);
+            PackageStore.AddPackage(_packageUri, package);
+            XpsDocument xps = new XpsDocument(package, CompressionOption.NotCompressed, _packageUri.AbsoluteUri);
+            XpsDocument.CreateXpsDocumentWriter(xps).Write(new PaginatorHeaderFooter(((IDocumentPaginatorSource)doc).DocumentPaginator));
+            Content = new DocumentViewer() { Document = xps.GetFixedDocumentSequence() };
+            Closed += (s, e) => { xps.Close(); PackageStore.RemovePackage(_packageUri); package.Close(); };
         }
+
+        private static readonly Uri _packageUri = new Uri("pack://printpreview.xps");
 
         /// <summary>
         /// 加载编译在程序集中的 FlowDocument 模板，按打印页面设置页面尺寸与边距，再调用渲染器。
