@@ -508,6 +508,7 @@ namespace SOLVEZA
 
         private void OnReferenceModeChanged(object sender, RoutedEventArgs e)
         {
+            MSEFormat = (true == rbMSEDE.IsChecked) ? 1 : 0;
             scResult.ReferenceMode = MSEFormat;
             pageResult.ResetReferenceMode(MSEFormat);
             this.scOrg.Focus();
