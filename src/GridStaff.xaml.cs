@@ -69,6 +69,7 @@ namespace SOLVEZA
                 gridUnit = GetGridUnitStaff(index);
                 if (null != gridUnit)
                 {
+                    gridUnit.StaffNumber = index;
                     gridUnit.MySelectItemChanged += OnSelectItemChanged;
                     gridUnit.ScrollBarPosChanged += OnSrollBarPosChanged;
                 }

@@ -153,6 +153,11 @@ namespace SOLVEZA
                 if (bResetWait)
                     CustomWait.Stop();
             }
+            else
+            {
+                // A wave/list flag reloads the lists, and their reselection redraws each single wave.
+                gridStaff.UpdateView(_mode);
+            }
             // The scatter and histogram views are always refreshed, even in grid mode, because
             // they sit in a separate pane that stays visible.
             scatterStaff.UpdateView(_mode);

@@ -1647,7 +1647,7 @@ namespace SOLVEZA
 			{
 				return false;
 			}
-			if (SelectedIndex == 0 && MyMath.LessThan(get_MinDepth() - newStep, 0f))
+			if (bFront && SelectedIndex == 0 && MyMath.LessThan(get_MinDepth() - newStep, 0f))
 			{
 				return false;
 			}

@@ -30,6 +30,9 @@ namespace SOLVEZA
                 App.DisplaySetting.VerShiftScale = _sysParameter.VerShiftScale;
                 App.DisplaySetting.SpectrumReIndex = _sysParameter.SepctrumReIndex;
                 App.DisplaySetting.StretchCompressGrear = _sysParameter.StretchGear;
+                // Stretch and compress read the open file's gear count.
+                if (App.IsFileOpen)
+                    App.ParallelSeismicFile.AnalyzedPara.StretchCompressGrear = _sysParameter.StretchGear;
                 App.DisplaySetting.IsEnableTestDate = _sysParameter.EnableTestDate;
                 App.DisplaySetting.ShowTrigger = _sysParameter.ShowTrigger;   //显示大小通道波形信息
                 
@@ -55,7 +58,7 @@ namespace SOLVEZA
                 HorShiftPoint = App.DisplaySetting.HorShiftPoint,
                 VerShiftScale = App.DisplaySetting.VerShiftScale,
                 SepctrumReIndex = App.DisplaySetting.SpectrumReIndex,
-                StretchGear = App.DisplaySetting.StretchCompressGrear,
+                StretchGear = App.IsFileOpen ? App.ParallelSeismicFile.AnalyzedPara.StretchCompressGrear : App.DisplaySetting.StretchCompressGrear,
                  EnableTestDate = App.DisplaySetting.IsEnableTestDate,
                  ShowTrigger = App.DisplaySetting.ShowTrigger   
                 
