@@ -817,7 +817,7 @@ namespace SOLVEZA
         }
         private void ExtandDown(TrendLineData line, out TrendPointF pt)
         {
-            pt = new TrendPointF(_isampleLen, _fmaxDepth);
+            pt = new TrendPointF(_isampleLen * _fSampleInterval, _fmaxDepth);
             if (line.StartTimeI == line.EndTimeI)
             { pt.x = line.StartTimeI; return; }
             double lineK, lineB;

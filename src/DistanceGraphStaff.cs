@@ -169,6 +169,10 @@ namespace SOLVEZA
             base.OnMouseLeftButtonUp(e);
             this.Focus();
             System.Windows.Point pt = e.GetPosition(this);
+            // 本图画的趋势线记在本图的剖面上（StaffNumber 从未设置）；多于两个剖面时没有单一来源，
+            // 与无来源的判读点一样取剖面 1
+            int source = this.GetProfileSourceOfMostDatas();
+            this.StaffNumber = (source < 0) ? 1 : source;
             this._trendLineGraph.LeftButtonUp(pt);
             this.InvalidateVisual();
         }
@@ -545,6 +549,7 @@ namespace SOLVEZA
         private void InitializedContextMenu()
         {
             _contextMenu = new System.Windows.Controls.ContextMenu();
+            this.ContextMenu = _contextMenu;
             System.Windows.Controls.MenuItem menuItem = new System.Windows.Controls.MenuItem();
             menuItem.Header = CLanguageHelper.FromResourceDictionary("View.DistanceGraph.AdjustTimeCoordinate");
             menuItem.Click += new RoutedEventHandler(this.OnAdjustTimeCoordinate);

@@ -297,6 +297,8 @@ namespace SOLVEZA
 
             JudgeDataCollection judgelst = pstFile.JudgeLst;
 
+            DrawJudgeLine(drawingContext, judgelst);
+
             // 层位变换的深度位置;
             #region
             if (SelectedIndex >= 0 && SelectedIndex < judgelst.Count)
@@ -413,12 +415,6 @@ namespace SOLVEZA
                             pt1.Y = _judgelst[PreSel].Depth * _pixelRadioY;
 
                             drawingContext.DrawLine(pen, pt1, pt2);
-
-                            // The labelled value is rescaled by SampleInterval / 1e6 after the
-                            // line is positioned, so the label and the X position use different
-                            // units.
-                            fVelocity = fVelocity
-                                * (App.ParallelSeismicFile.ExperimentPara.SampleInterval / (1000 * 1000));
 
                             DrawLineVelocity(drawingContext, pt1, pt2, fVelocity, _judgelst[PreSel].Depth);
                         }

@@ -156,6 +156,8 @@ namespace SOLVEZA
         /// </summary>
         private void AfterOpen(bool isOpened)
         {
+            // 打开文件清除原有趋势线及选中（读到一半失败时也已清除），选中标记随之清除
+            App.DisplaySetting.IsSelectedTrendLine = false;
             if (isOpened)
             {
                 mainView.HandleOpenFile();
@@ -388,6 +390,8 @@ namespace SOLVEZA
             WinTrendencyLayers dlg = new WinTrendencyLayers(App.DisplaySetting.PBStartDepth, App.DisplaySetting.PBEndDepth, App.DisplaySetting.BLStartDepth, App.DisplaySetting.BLEndDepth) { Owner = this };
             if (dlg.ShowDialog() == true && PstFile.DoFitTrendency())
             {
+                // 拟合清除了所有趋势线及选中
+                App.DisplaySetting.IsSelectedTrendLine = false;
                 Redraw();
                 mainView.UpdateParameter(false);
             }
@@ -407,7 +411,19 @@ namespace SOLVEZA
 
         private void SetTrendLineType(eTrendLineType type)
         {
-            PstFile.TrendLines.SelectedLine.SetLineType(type);
+            AnalyzedTrendLine trendLines = PstFile.TrendLines;
+            trendLines.SelectedLine.SetLineType(type);
+            // 按新类型排序（桩身、持力层、缺陷），再像读入文件时那样逐条压入，由 PushBack 按类型
+            // 重设桩身/持力层/缺陷标记；序号随位置。重新压入清除了选中
+            trendLines.Sort();
+            TrendLineData[] lines = trendLines.TrendLst.ToArray();
+            trendLines.Clear(false);
+            for (int i = 0; i < lines.Length; i++)
+            {
+                lines[i].Num = i;
+                trendLines.PushBack(lines[i]);
+            }
+            App.DisplaySetting.IsSelectedTrendLine = false;
             AfterTrendLineChanged();
         }
 
