@@ -23,6 +23,10 @@ namespace SOLVEZA
         public PrintHeaderFoot()
         {
             InitializeComponent();
+            // Positions as IntConvertAlignment and GetTextPosX read them: 0 left, 1 centre, 2 right.
+            cmbBoxPos.ItemsSource = new string[] { CLanguageHelper.FromResourceDictionary("PrintPage.Position.Left"),
+                CLanguageHelper.FromResourceDictionary("PrintPage.Position.Center"), CLanguageHelper.FromResourceDictionary("PrintPage.Position.Right") };
+            cmbBoxFontName.ItemsSource = App.PrintPageInfo.FontFamilyNames;
         }
 
         private void btnsH_Spin(object sender, Xceed.Wpf.Toolkit.SpinEventArgs e)

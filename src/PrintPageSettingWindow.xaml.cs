@@ -19,8 +19,8 @@ namespace SOLVEZA
             set { SetValue(PrinterNameProperty, value); }
         }
         /// <summary>
-        /// Snapshot of App.PrintPageInfo taken at construction. The spinners edit App.PrintPageInfo
-        /// directly, so DoCancel copies this snapshot back to undo them.
+        /// Snapshot of App.PrintPageInfo taken at construction. The spinners and the bound controls
+        /// edit App.PrintPageInfo directly, so DoCancel copies this snapshot back to undo them.
         /// </summary>
         private PrintPageInfo _pageInfobk;
         static PrintPageSettingWindow()
@@ -32,6 +32,14 @@ namespace SOLVEZA
         {
             InitializeComponent();
             _pageInfobk = new PrintPageInfo(App.PrintPageInfo);
+            checkPrintNumber.Content = CLanguageHelper.FromResourceDictionary("PrintPage.PageNumber.Check");
+            // One sample per page-number type of GetPageNumberText, in type order 0 to 4.
+            cmbPageNumStyle.ItemsSource = new string[] { "1", ".1.", "-1-",
+                string.Format(CLanguageHelper.FromResourceDictionary("PrintPage.PageNumber.Style.ThreeFormat"), 1),
+                string.Format(CLanguageHelper.FromResourceDictionary("PrintPage.PageNumber.Style.FourFormat"), 1, "N") };
+            // Positions as NumberPosIndex is read: 0 left, 1 centre, 2 right.
+            cmbPageNumPos.ItemsSource = new string[] { CLanguageHelper.FromResourceDictionary("PrintPage.Position.Left"),
+                CLanguageHelper.FromResourceDictionary("PrintPage.Position.Center"), CLanguageHelper.FromResourceDictionary("PrintPage.Position.Right") };
         }
         /// <summary>
         /// Margins move in steps of 1. A decrease never goes below 0, and an increase has no upper
@@ -149,6 +157,16 @@ namespace SOLVEZA
             binding.Source = this;
             binding.Mode = BindingMode.OneWay;
             txtPrinterName.SetBinding(TextBox.TextProperty, binding);
+            // The other controls edit App.PrintPageInfo live, like the spinners.
+            txtMargin_left.SetBinding(TextBox.TextProperty, new Binding("LeftMargin") { Source = App.PrintPageInfo });
+            txtMargin_up.SetBinding(TextBox.TextProperty, new Binding("TopMargin") { Source = App.PrintPageInfo });
+            txtMargin_right.SetBinding(TextBox.TextProperty, new Binding("RightMargin") { Source = App.PrintPageInfo });
+            txtMargin_down.SetBinding(TextBox.TextProperty, new Binding("BottomMargin") { Source = App.PrintPageInfo });
+            txtStartPageNum.SetBinding(TextBox.TextProperty, new Binding("StartPageNum") { Source = App.PrintPageInfo });
+            txtTotalPageNum.SetBinding(TextBox.TextProperty, new Binding("PageTotal") { Source = App.PrintPageInfo });
+            checkPrintNumber.SetBinding(CheckBox.IsCheckedProperty, new Binding("IsPrintNumber") { Source = App.PrintPageInfo });
+            cmbPageNumStyle.SetBinding(ComboBox.SelectedIndexProperty, new Binding("PageNumType") { Source = App.PrintPageInfo });
+            cmbPageNumPos.SetBinding(ComboBox.SelectedIndexProperty, new Binding("NumberPosIndex") { Source = App.PrintPageInfo });
         }
         /// <summary>
         /// Edits are applied to App.PrintPageInfo as they happen, so nothing is left to commit

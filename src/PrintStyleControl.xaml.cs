@@ -15,6 +15,8 @@ namespace SOLVEZA
             this.InitializedTableGrid();
             this.InitializedGraphGrid();
             this.InitializedCountGrid();
+            checkBoxMerge.Content = CLanguageHelper.FromResourceDictionary("PrintContent.MergeGraph");
+            checkBoxResultData.Content = CLanguageHelper.FromResourceDictionary("PrintContent.MergeResultData");
             checkBoxMerge.IsChecked = App.PrintContentSetting.MergeGraph;
             checkBoxResultData.IsChecked = App.PrintContentSetting.MergeResultData;
         }
