@@ -61,32 +61,21 @@ namespace SOLVEZA
                 }
             } 
             
-            //第一个参数为程序启动的默认路径，第二个参数才是传入的参数 
+            // e.Args holds only the passed arguments, each path already in one piece.
             if (e.Args.Length != 0)
             {
-
-                // Splitting on quotes keeps a quoted path that contains spaces in one piece.
-                // Quoted contents end up at the odd indices of arr.
-                string[] arr = Environment.CommandLine.Split('"');//以引号区分传入的路径
+                string[] arr = e.Args;
                 for (int i = 0; i < arr.Length; i++)
                 {
-                    // Case-insensitive, and the extension may appear anywhere in the piece. The
-                    // first matching piece wins. If nothing matches, ArgsOpenFile stays empty and
-                    // IsArgsOpenFile stays false.
+                    // Case-insensitive, and the extension may appear anywhere in the argument.
+                    // The first matching argument wins. If nothing matches, ArgsOpenFile stays
+                    // empty and IsArgsOpenFile stays false.
                     if (arr[i].ToLower().Contains(".pst") || arr[i].ToLower().Contains(".psd"))//判断是否要打开的文件
                     {
-                        filePath = arr[i].TrimStart();
+                        filePath = arr[i];
                         IsArgsOpenFile = true;
                         break;
                     }
-                }
-                int len = filePath.IndexOf(".exe");//获取.exe的位置
-                if (len != -1) //判断是不是包含了.exe,如果是，就把.exe和相对路径清空。并返回实际路径
-                {
-                    // Removes everything up to and including ".exe" plus the one character after
-                    // it. Example: in "C:\t\p.exe D:\a.pst", ".exe" is at index 6, so 11
-                    // characters are removed, leaving "D:\a.pst".
-                    filePath = filePath.Remove(0, len + 5);//4是.exe的.e->1,x->2,e->3,空间->4，如果再加x是最后一个文件目录字符
                 }
                 ArgsOpenFile = filePath;
             }

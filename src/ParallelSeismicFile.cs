@@ -357,7 +357,7 @@ namespace SOLVEZA
 				if (num > 0)
 				{
 					string strA = text.Substring(num + 1, text.Length - num - 1);
-					if (string.Compare(strA, "PST") == 0 || string.Compare(strA, "PSD") == 0)
+					if (string.Compare(strA, "PST", true) == 0 || string.Compare(strA, "PSD", true) == 0)
 					{
 						App.PSTConfig.LastOpenPath = ShareElement.GetFileDirectory(text);
 						return OpenFile(text);
@@ -520,6 +520,7 @@ namespace SOLVEZA
 				}
 				// The analysis segment exists only if its offset lies past the trace segment; a
 				// zero or smaller offset means the file holds raw data only.
+				bool hasAnalysisSegment = false;
 				if (array[4] > array[3])
 				{
 					fileStream.Seek(array[4], SeekOrigin.Begin);
@@ -527,6 +528,7 @@ namespace SOLVEZA
 					fileStream.Read(_buffers, 0, 4);
 					if (_buffers[0] == 70 && _buffers[1] == 88 && _buffers[2] == 88 && _buffers[3] == 88)
 					{
+						hasAnalysisSegment = true;
 						ShareElement.memset(_buffers, 0, 256);
 						fileStream.Read(_buffers, 0, 256);
 						// The description is stored as 256 bytes of UTF-16 with trailing null
@@ -567,7 +569,7 @@ namespace SOLVEZA
 				// The derived values (Vp, judge list, VMax, trend-line corrections) need all
 				// segments loaded, and the shift layers need the final depth list, so this order
 				// must hold.
-				DoFinishOpenFile();
+				DoFinishOpenFile(hasAnalysisSegment);
 				CalculateShiftLayer();
 			}
 			catch (Exception ex)
@@ -2222,15 +2224,15 @@ namespace SOLVEZA
 			}
 		}
 
-		private void DoFinishOpenFile()
+		private void DoFinishOpenFile(bool hasAnalysisSegment)
 		{
 			CalculateVp();
 			GenerateJudgeData();
 			CalculateVMax();
 			App.CurMaxStretchGrear = _experimentPara.CalculateIdealStretchCompressGrear();
-			// Analysis parameters that cannot be read for this file version are reset, and the
-			// time window then covers the whole recording.
-			if (!_analyzedParameters.CanReadedDatas(_versionInfo.VersionString))
+			// Analysis parameters that the file does not hold or that cannot be read for its
+			// version are reset, and the time window then covers the whole recording.
+			if (!hasAnalysisSegment || !_analyzedParameters.CanReadedDatas(_versionInfo.VersionString))
 			{
 				_analyzedParameters.SetDefault();
 				_analyzedParameters.MaximumTime = _experimentPara.TotalTimeLength();

@@ -43,6 +43,7 @@ namespace SOLVEZA
                 fileParameter.TestPerson = _proParameter.TestPerson;
                 fileParameter.TestDate = _proParameter.TestDate;
                 fileParameter.TestTime = _proParameter.TestTime;
+                App.PST_Project.UpdateData(fileParameter);
             }
             else
             {

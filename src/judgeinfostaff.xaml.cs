@@ -31,12 +31,12 @@ namespace SOLVEZA
         /// [from UI to Data ]; otherwise [from Data to UI].</param>
         public void UpdateData(bool bSaveAndValidate)
         {
-            // Only the UI-to-data direction does anything; false leaves both UI and data
-            // unchanged.
-            if (bSaveAndValidate)
+            // The boxes are bound to the open file's experiment parameters.
+            if (!bSaveAndValidate)
             {
-                UpdateTargetData(true);
+                mainPanel.DataContext = App.ParallelSeismicFile.ExperimentPara;
             }
+            UpdateTargetData(bSaveAndValidate);
         }
 
         /// <summary>
@@ -46,12 +46,12 @@ namespace SOLVEZA
         /// [from UI toD ata]; otherwise [from Data to UI].</param>
         private void UpdateTargetData(bool bSaveAndValidate)
         {
-            if (bSaveAndValidate)
-            {
-                // Only the description box is written back; the other fields are not touched here.
-                ShareElement.UpdateTargetData(txtDescription,
-                   TextBox.TextProperty, bSaveAndValidate);
-            }
+            ShareElement.UpdateTargetData(txtTestPileLen, TextBox.TextProperty, bSaveAndValidate);
+            ShareElement.UpdateTargetData(txtModifyPileLen, TextBox.TextProperty, bSaveAndValidate);
+            ShareElement.UpdateTargetData(txtPileVelocity, TextBox.TextProperty, bSaveAndValidate);
+            ShareElement.UpdateTargetData(txtVelocity, TextBox.TextProperty, bSaveAndValidate);
+            ShareElement.UpdateTargetData(txtDescription,
+               TextBox.TextProperty, bSaveAndValidate);
         }
     }
 }
