@@ -250,7 +250,7 @@ namespace SOLVEZA
                 {
                     try
                     {
-                        Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri));
+                        Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
                         e.Handled = true;
                     }
                     catch (System.UnauthorizedAccessException err1)
