@@ -24,6 +24,10 @@ namespace SOLVEZA
         /// </summary>
         private string _slength = "0.00";
         private string _svelocity = "0.00";
+        private string _prePL = "0.00";
+        private string _modifyPL = "0.00";
+        private string _diameter = "-";
+        private string _width = "-";
         private string _description = "";
 
         public bool IsChecked
@@ -145,6 +149,55 @@ namespace SOLVEZA
             }
         }
 
+        public string PrePL
+        {
+            get { return _prePL; }
+            set
+            {
+                if (_prePL != value)
+                {
+                    _prePL = value;
+                    OnPropertyChanged("PrePL");
+                }
+            }
+        }
+        public string ModifyPL
+        {
+            get { return _modifyPL; }
+            set
+            {
+                if (_modifyPL != value)
+                {
+                    _modifyPL = value;
+                    OnPropertyChanged("ModifyPL");
+                }
+            }
+        }
+        public string Diameter
+        {
+            get { return _diameter; }
+            set
+            {
+                if (_diameter != value)
+                {
+                    _diameter = value;
+                    OnPropertyChanged("Diameter");
+                }
+            }
+        }
+        public string Width
+        {
+            get { return _width; }
+            set
+            {
+                if (_width != value)
+                {
+                    _width = value;
+                    OnPropertyChanged("Width");
+                }
+            }
+        }
+
         public string Description
         {
             get { return _description; }
@@ -193,6 +246,10 @@ namespace SOLVEZA
             this._stime     = expItem.sTime;
             this._slength   = expItem.sLength;
             this._svelocity = expItem.sVelocity;
+            this._prePL     = expItem.PrePL;
+            this._modifyPL  = expItem.ModifyPL;
+            this._diameter  = expItem.Diameter;
+            this._width     = expItem.Width;
             this._description = expItem.Description;
         }
 		#region INotifyPropertyChanged Members

@@ -21,6 +21,9 @@ namespace SOLVEZA
 
         public float PileLength { get; set; }
         public float PileVelocity { get; set; }
+        public float ModifyPL { get; set; }
+        public int Diameter { get; set; }          // diameter of a round pile, length of another
+        public int Width { get; set; }
         public string Description { get; set; }    // info
         #endregion
         public OneFileInfo()
@@ -120,8 +123,9 @@ namespace SOLVEZA
 
                     // Analysis Info
                     fs.Seek(start_positions[1], SeekOrigin.Begin);
-                    // From the analysis block: byte 0 of the 14 bytes read is the analysed flag,
-                    // and floats at offsets 2 and 6 are pile length and velocity.
+                    // From the analysis block: the pile shape byte is followed by diameter, length
+                    // and width; byte 0 of the 18 bytes read is the analysed flag, and floats at
+                    // offsets 2, 6 and 14 are pile length, velocity and corrected pile length.
                     fs.Read(_array, 0, 4);
                     if (_array[0] == 'S'
                         && _array[1] == 'Y'
@@ -132,14 +136,21 @@ namespace SOLVEZA
                         fs.Read(_array, 0, 4);
                         Int32 _testlevel = BitConverter.ToInt32(_array, 0);
 
-                        fs.Seek(41, SeekOrigin.Current);
-                        fs.Read(_array, 0, 14);
+                        fs.Seek(13, SeekOrigin.Current);
+                        fs.Read(_array, 0, 13);
+                        Diameter = BitConverter.ToInt32(_array, (_array[0] == 0) ? 1 : 5);
+                        Width = BitConverter.ToInt32(_array, 9);
+
+                        fs.Seek(15, SeekOrigin.Current);
+                        fs.Read(_array, 0, 18);
                         // IsAna
                         IsAnalysized = _array[0] == 0 ? false : true;
                         // PileLength
                         PileLength = BitConverter.ToSingle(_array, 2);
                         // PileVelocity
                         PileVelocity = BitConverter.ToSingle(_array, 6);
+                        // ModifyPL
+                        ModifyPL = BitConverter.ToSingle(_array, 14);
                     }// end if analaysis
 
                     // Description

@@ -482,6 +482,10 @@ namespace SOLVEZA
                         sTime = pstLst[i].ExpTime.Substring(11),
                         sLength = pstLst[i].PileLength.ToString("0.00"),
                         sVelocity = pstLst[i].PileVelocity.ToString("0.00"),
+                        PrePL = pstLst[i].PileLength.ToString("0.00"),
+                        ModifyPL = pstLst[i].ModifyPL.ToString("0.00"),
+                        Diameter = pstLst[i].Diameter.ToString(),
+                        Width = pstLst[i].Width.ToString(),
                         Description = pstLst[i].Description,
                         IsChecked = true   // 默认选中
                     });
