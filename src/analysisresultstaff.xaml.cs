@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Documents;
+using System.Windows.Threading;
 
 namespace SOLVEZA
 {
@@ -216,6 +217,8 @@ namespace SOLVEZA
                 if (SwitchFileEvent != null)
                 {
                     //异步操作，否则预览时第一次鼠标无响应
+                    // Queued at Loaded priority, after the layout pass of the view just shown, so
+                    // the images already have their canvases' size when they are drawn.
                     this.Dispatcher.BeginInvoke(new Action(() =>
                     {
                         // SwitchFileEvent writes the opened file into _pstFile through its out
@@ -227,7 +230,7 @@ namespace SOLVEZA
                         }
 
                         listFile.Focus();
-                    }), null);
+                    }), DispatcherPriority.Loaded, null);
                 }
             }
         }
