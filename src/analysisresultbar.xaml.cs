@@ -144,7 +144,7 @@ namespace SOLVEZA
         private int _oldPileShape = -1;     
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            SwitchPileShape(0);
+            SwitchPileShape(comboxPileShape.SelectedIndex);
         }
 
         /// <summary>
