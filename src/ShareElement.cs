@@ -77,13 +77,14 @@ namespace SOLVEZA
             }
         }
 
-        public static string DateTimeToStr(DateTime _date)
+        public static string DateTimeToStr(DateTime _date, string format = null)
         {
             CultureInfo[] cultures = {
                                     new CultureInfo("en-US"),
                                     new CultureInfo("zh-CN")};
-            // Writes with the zh-CN format so that StrToDateTime reads the text back the same way.
-            return _date.ToString(cultures[1].DateTimeFormat);
+            // Writes with the zh-CN format so that StrToDateTime reads the text back the same way;
+            // a format such as "yyyy-MM-dd" or "HH:mm:ss" writes only that part.
+            return _date.ToString(format, cultures[1].DateTimeFormat);
         }
 
         public static void ReadString(ref FileStream fs, out string __str)

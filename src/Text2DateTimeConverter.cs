@@ -8,15 +8,14 @@ namespace SOLVEZA
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            ShareElement.StrToDateTime(value as string);
-            return value;
+            return ShareElement.StrToDateTime(value as string);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // The bound value must be a boxed DateTime. The text comes from
-            // ShareElement.DateTimeToStr.
-            return ShareElement.DateTimeToStr((DateTime)value);
+            // ShareElement.DateTimeToStr, in the format given as the parameter.
+            return ShareElement.DateTimeToStr((DateTime)value, parameter as string);
         }
     }
 }
