@@ -584,7 +584,7 @@ namespace SOLVEZA
             }
             else
             {
-                DrawPartRulerV1(drawingcontext, pen, 0, GraduationEnd, this.GraduationStep, true);
+                DrawPartRulerV1(drawingcontext, pen, GraduationBeg, GraduationEnd, this.GraduationStep, true);
 
             }
 
@@ -878,7 +878,7 @@ namespace SOLVEZA
                     }
                     else if (i == 3)
                     {
-                        i1value = (i - this._bigcellcount / 2) * bigcellvalue;
+                        i1value = this.GraduationBeg + (i - this._bigcellcount / 2) * bigcellvalue;
                     }
                     else
                     {
@@ -930,6 +930,7 @@ namespace SOLVEZA
             }
             else
             {
+                CalcCellParameters();
                 return _bigcellcount * this._stepCountPerBigCell * GraduationStep;
             }
         }
