@@ -296,6 +296,7 @@ namespace SOLVEZA
             else { _hasDefectLine = DefectLineCount() > 0; }
             _trendlst[SelectedIndex] = null;
             _trendlst.RemoveAt(_selectedIndex);
+            ModifyLineDataNum(_selectedIndex, TrendLineCount);
             SelectedIndex = -1;
             // Without a bearing layer the line set counts again as fixed by the pile body.
             _isFixedPileBody = !_hasBearingLayLine;
@@ -492,10 +493,10 @@ namespace SOLVEZA
         private bool NewPileBodyLine(int _profileSource, TrendPointF ps, TrendPointF pe)
         {
             //查找交点
-            TrendPointF ptInt;
+            TrendPointF ptInt = default(TrendPointF);
             // Result codes from TrendLineIntersection: below zero or 1 rejects, 2 means the new
             // line runs onto the bearing-layer start, larger values give a crossing point.
-            int iresult = TrendAlgorithm.TrendLineIntersection(ps, pe, _bearinglayerLine.StartPt, _bearinglayerLine.EndPt, out ptInt);
+            int iresult = HasBearingLayLine ? TrendAlgorithm.TrendLineIntersection(ps, pe, _bearinglayerLine.StartPt, _bearinglayerLine.EndPt, out ptInt) : 0;
 
             if (iresult < 0 || 1 == iresult)
             {
@@ -503,7 +504,7 @@ namespace SOLVEZA
                 return false;
             }
             else if (2 == iresult) { pe.x = _bearinglayerLine.StartPt.x; pe.y = _bearinglayerLine.StartPt.y; }
-            else if (iresult > 3)//调整持力层起点，桩身线不用调整，持力层线调整比较麻烦
+            else if (iresult >= 3)//调整持力层起点，桩身线不用调整，持力层线调整比较麻烦
             {
                 // The crossing must lie below the new start and above the bearing-layer end,
                 // otherwise the pile body would be cut to nothing or past the layer.
@@ -557,8 +558,8 @@ namespace SOLVEZA
         /// <returns></returns>
         private bool NewBearingLayer(int _profileSource, TrendPointF ps, TrendPointF pe)
         {
-            TrendPointF ptInt;
-            int iresult = TrendAlgorithm.TrendLineIntersection(PileBodyLine.StartPt, PileBodyLine.EndPt, ps, pe, out ptInt);
+            TrendPointF ptInt = default(TrendPointF);
+            int iresult = HasPileLine ? TrendAlgorithm.TrendLineIntersection(PileBodyLine.StartPt, PileBodyLine.EndPt, ps, pe, out ptInt) : 0;
             if (iresult < 0 || 1 == iresult)
             {
                 PrintMsg(-1);
@@ -618,7 +619,7 @@ namespace SOLVEZA
             // Overlap is checked before CheckDefectLine may move the start point, and checked
             // again after any move.
             if (IsDeepLapWithOtherDefects(ps, pe)) { PrintMsg(0);return false; }//新增线与其他缺陷线深度交叉
-            if (!CheckDefectLine(ref ps, ref pe)) { return false; }    //缺陷线不在桩身线内
+            if (HasPileLine && !CheckDefectLine(ref ps, ref pe)) { return false; }    //缺陷线不在桩身线内
 
             {
                 //先找x相同的，相同的视作重复操作,修改
