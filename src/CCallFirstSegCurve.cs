@@ -210,7 +210,7 @@ namespace SOLVEZA
 
         /// <summary>
         /// A range of at most 1 uses 0.2 steps with no small ticks. Otherwise the big step is the
-        /// integer part of range / 5. Example: range 23 gives a step of 4 and 23 / 4 = 5
+        /// integer part of range / 5, and at least 1. Example: range 23 gives a step of 4 and 23 / 4 = 5
         /// (truncated) + 1 = 6 big ticks.
         /// </summary>
         private sRulerInfo PrepareDrawRuler(float fAbsoluteY)
@@ -223,7 +223,7 @@ namespace SOLVEZA
             }
             else
             {
-                int fBigRulerUnitValue = (int)(fAbsoluteY / 5);
+                int fBigRulerUnitValue = Math.Max(1, (int)(fAbsoluteY / 5));
                 physicalRuler.BigCellUnitValue = fBigRulerUnitValue;
             }
 
@@ -357,7 +357,7 @@ namespace SOLVEZA
                         drawTpLinePoints[i] = new System.Drawing.PointF(drawTpLinePoints[nPointIndex - 1].X, drawTpLinePoints[nPointIndex - 1].Y);
                     }
                 }
-                if (0 < nPointIndex)
+                if (0 < nPointIndex && 1 < drawTpLinePoints.Length)
                 {
                     backBufferGraphics.DrawLines(penQZ, drawTpLinePoints);
                 }
