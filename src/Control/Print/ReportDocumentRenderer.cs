@@ -81,9 +81,9 @@ namespace SOLVEZA.Control.Print
 
             outTable.BeginInit();
             int nColumnsNum = pageItem.ColumnsPerPage;
-            // One more star column than ColumnsPerPage, all of equal width. For example, 4 per
-            // page gives 5 columns, each a fifth of the width.
-            AddColumns(outTable, nColumnsNum + 1);
+            // One star column per ColumnsPerPage, all of equal width. For example, 4 per
+            // page gives 4 columns, each a quarter of the width.
+            AddColumns(outTable, nColumnsNum);
 
             int rowIndex = -1;
             int nCellColumnSpans = 0;
