@@ -510,7 +510,10 @@ namespace SOLVEZA.Control.Report
             // Resetting the extra-row count after the first graph page means later graph pages are
             // not charged for header growth.
             _nExtandRowsNum = 0;
-            _pageItems.Add(reportPageItem);
+            if (!_pageItems.Contains(reportPageItem))
+            {
+                _pageItems.Add(reportPageItem);
+            }
         }
 
         private string DrawGraph(List<DataElement> dataEleTmp, int nGraphType)
@@ -603,8 +606,13 @@ namespace SOLVEZA.Control.Report
                 usedCols += colSpan;
                 col++;
             }
-            // The extra rows from the last header row are never added to extantRows, because the
-            // loop only counts a row when it moves on to the next one.
+            // The last header row is counted here, since the loop only counts a row when it moves
+            // on to the next one.
+            if (usedCols > 0)
+            {
+                pageItem.AdjustRowHeight(row, maxLines);
+                extantRows += maxLines - 1;
+            }
             AdjustParaTableRowsNum(extantRows);
         }
 
@@ -635,6 +643,7 @@ namespace SOLVEZA.Control.Report
             int rowIndex = _nParaRowsNum + 3;
             int segmentNo = 1;
             AnalyzedTrendLine trendLines = _pstFileTmp.TrendLines;
+            bool bPaged = false;
             for (int i = 0; i < trendLines.TrendLineCount; i++)
             {
                 string strValue = (i + 1).ToString();
@@ -655,13 +664,18 @@ namespace SOLVEZA.Control.Report
                 rowIndex++;
                 if (rowsPerPage <= rowIndex)
                 {
-                    // A page that overflows is added here, but the replacement page built after it
-                    // is never added by the caller.
+                    // A page that overflows is added here, and the last continuation page is added
+                    // after the loop; the caller then skips the graph page already added.
+                    bPaged = true;
                     _pageItems.Add(pageItem);
                     pageItem = null;
                     pageItem = new ReportPageItem(Math.Min(rowsPerPage, trendLines.TrendLineCount - i), colsNum, GetLengthUnit());
                     rowIndex = 0;
                 }
+            }
+            if (bPaged && 0 < rowIndex)
+            {
+                _pageItems.Add(pageItem);
             }
         }
 
