@@ -99,8 +99,19 @@ namespace SOLVEZA.Control.Utility
             double lamda = (sumXX + sumYY - Math.Sqrt((sumXX - sumYY) * (sumXX - sumYY) + 4 * sumXY * sumXY)) / 2;
             // When all points are equal, tmp is 0 and a and b become NaN.
             double tmp = Math.Sqrt(sumXY * sumXY + (lamda - sumXX)*(lamda - sumXX));
-            a = sumXY / tmp;
-            b = (lamda - sumXX) / tmp;
+            // The other row of the matrix gives the same eigenvector; use it when it is longer,
+            // which is the case for a vertical line.
+            double tmp2 = Math.Sqrt((lamda - sumYY) * (lamda - sumYY) + sumXY * sumXY);
+            if (tmp2 > tmp)
+            {
+                a = (lamda - sumYY) / tmp2;
+                b = sumXY / tmp2;
+            }
+            else
+            {
+                a = sumXY / tmp;
+                b = (lamda - sumXX) / tmp;
+            }
             c = -1 * a * sumX - b * sumY;
             return true;
         }
