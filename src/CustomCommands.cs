@@ -169,7 +169,7 @@ namespace SOLVEZA
             _downShiftCommand = new RoutedUICommand("DownShift", "DownShift", typeof(CustomCommands));
             _downShiftCommand.InputGestures.Add(new KeyGesture(Key.D, ModifierKeys.Control, "Ctrl+D"));
             _reverseCommand = new RoutedUICommand("Reverse", "Reverse", typeof(CustomCommands));
-            _reverseCommand.InputGestures.Add(new KeyGesture(Key.R, ModifierKeys.Control, "Ctrl+R"));
+            _reverseCommand.InputGestures.Add(new KeyGesture(Key.R, ModifierKeys.Control | ModifierKeys.Shift, "Ctrl+Shift+R"));
             _spectrumCommand = new RoutedUICommand("Spectrum", "Spectrum", typeof(CustomCommands));
             _digitalFilterCommand = new RoutedUICommand("DigitalFilter", "DigitalFilter", typeof(CustomCommands));
             _judgeFormatCommand = new RoutedUICommand("JudgeFormat", "JudgeFormat", typeof(CustomCommands));
