@@ -45,8 +45,8 @@ namespace SOLVEZA
         }
         static public void Stop()
         {
-            // Gives the wait thread time to create its window; if Stop runs before that, waitWinow
-            // is still null and nothing is closed.
+            // Gives the wait thread time to create its window; closing also waits until the window
+            // exists or the wait thread has ended.
             Thread.Sleep(100);
             Instance.CloseWaitWindow();
             B_WINDOW_CLOSED = true;
@@ -75,19 +75,25 @@ namespace SOLVEZA
                 waitWinow = new WaitWindow();
                 waitWinow.ShowDialog();
             }
-            catch(Exception)
+            catch(Exception ex)
             {
-                waitWinow.Close();
-                Thread.ResetAbort();
+                if (waitWinow != null)
+                    waitWinow.Close();
+                if (ex is ThreadAbortException)
+                    Thread.ResetAbort();
             }
         }
         private void CloseWaitWindow()
         {
-            if (waitWinow == null)
+            Thread thread = waitThread;
+            if (thread != null)
+                SpinWait.SpinUntil(() => waitWinow != null || !thread.IsAlive);
+            WaitWindow window = waitWinow;
+            if (window == null)
                 return;
             // The window belongs to the wait thread, so it must be closed through its own
             // dispatcher.
-            waitWinow.Dispatcher.BeginInvoke((Action)delegate { waitWinow.Close(); });
+            window.Dispatcher.BeginInvoke((Action)delegate { window.Close(); });
         }
 
         private bool IsWorking()
