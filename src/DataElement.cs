@@ -1427,7 +1427,7 @@ namespace SOLVEZA
             {
                 if (fMaxVaule / 2 < Math.Abs(_pdatas[i]) && fMaxVaule / 1.5 > Math.Abs(_pdatas[i]))
                 {
-                    datafY = Math.Abs(_pdatas[i]) - Math.Abs(_pdatas[i - 1]);
+                    datafY = Math.Abs(_pdatas[i]) - (i > 0 ? Math.Abs(_pdatas[i - 1]) : 0f);
                     Pos = i;
                     break;
                 }
@@ -1435,7 +1435,7 @@ namespace SOLVEZA
             // The search walks back from there to the first point where the rise flattens against
             // the next step and the amplitude is under max/6, or where the amplitude is under
             // max/15. If no such point is found, the result is 0.
-            for (int i = Pos; i > 0; i--)
+            for (int i = Math.Min(Pos, _dataLen - 2); i > 0; i--)
             {
                 //寻找合适的Tp的值
                 if ((Math.Abs(_pdatas[i]) - Math.Abs(_pdatas[i - 1]) < (Math.Abs(_pdatas[i + 1]) - Math.Abs(_pdatas[i])) / 2.5 && (Math.Abs(_pdatas[i + 1]) - Math.Abs(_pdatas[i])) <= (datafY / 3) && Math.Abs(_pdatas[i]) < fMaxVaule / 6) || Math.Abs(_pdatas[i]) < fMaxVaule / 15)
