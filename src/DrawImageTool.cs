@@ -141,9 +141,8 @@ namespace SOLVEZA
 
             graphics.DrawLines(_pen, pts);
 
-            // FillWave is given datalen, not the thinned point count, so its buffer is sized for
-            // the full series.
-            FillWave(graphics, pts, datalen, Y, nFillMode, _fillBr);
+            // FillWave is given the thinned point count, which is the length of pts.
+            FillWave(graphics, pts, ndrawLen, Y, nFillMode, _fillBr);
 
             pts = null;
         }
@@ -356,8 +355,8 @@ namespace SOLVEZA
                     {
                         DataElement drawEle_ = _dataEles[j];
                         // A layer shift of zero means no layer covers this depth, so the default
-                        // shift is used; _shiftLayers is dereferenced here without a null check.
-                        fshiftDepth_ = _shiftLayers.getCurDepthShift(drawEle_.Depth);
+                        // shift is used; without shift layers the default shift is used as well.
+                        fshiftDepth_ = _shiftLayers != null ? _shiftLayers.getCurDepthShift(drawEle_.Depth) : 0f;
                         if (SOLVEZA.Control.Utility.MyMath.Equal(fshiftDepth_, 0f))
                         {
                             fshiftDepth_ = drawPara.ShiftDepth;
@@ -1018,15 +1017,10 @@ namespace SOLVEZA
                 return null;
             }
 
-            using (System.IO.Stream sourceStream = new System.IO.MemoryStream(System.IO.File.ReadAllBytes(imagePath)))
-            {
-                // GDI+ may keep reading from the source stream for the life of the image, so
-                // closing it here can break later use of imgPic.
-                System.Drawing.Image imgPic = System.Drawing.Image.FromStream(sourceStream);
-                sourceStream.Close();
-
-                return imgPic;
-            }
+            // GDI+ may keep reading from the source stream for the life of the image, so the
+            // stream is left open for the image.
+            System.IO.Stream sourceStream = new System.IO.MemoryStream(System.IO.File.ReadAllBytes(imagePath));
+            return System.Drawing.Image.FromStream(sourceStream);
         }
 
 
@@ -1044,9 +1038,9 @@ namespace SOLVEZA
             System.Drawing.Pen swPen = GeneraterPen(App.PrintContentSetting.PrintStyleItems[4]);
             for (int i = 0; i < _trendLines.TrendLineCount; i++)
             {
-                float fly1_ = _shiftLayers.getCurDepthShift((float)_trendLines[i].StartPt.y) * _pixelRadioY;
+                float fly1_ = (_shiftLayers != null ? _shiftLayers.getCurDepthShift((float)_trendLines[i].StartPt.y) : 0f) * _pixelRadioY;
                 System.Drawing.PointF startpt = ConvertDrawingPt(_trendLines[i].StartPt, startDepth, finterval, DelayX, fly1_, _pixelRadioX, _pixelRadioY);
-                float fly_ = _shiftLayers.getCurDepthShift((float)_trendLines[i].EndPt.y) * _pixelRadioY;
+                float fly_ = (_shiftLayers != null ? _shiftLayers.getCurDepthShift((float)_trendLines[i].EndPt.y) : 0f) * _pixelRadioY;
                 System.Drawing.PointF endpt = ConvertDrawingPt(_trendLines[i].EndPt, startDepth, finterval, DelayX, fly_, _pixelRadioX, _pixelRadioY);
 
                 graphics.DrawLine(swPen, new System.Drawing.PointF(startpt.X, startpt.Y + Y), new System.Drawing.PointF(endpt.X, endpt.Y + Y));
@@ -1886,7 +1880,7 @@ namespace SOLVEZA
 
         public static double IndependentdeviceToPixel(double dMIL)
         {
-            return ToMIL(dMIL) * _fPixelsPerDip;
+            return ToMIL(dMIL);
         }
 
         public static double PixelToIndependentdevice(float fPixel)
@@ -1896,9 +1890,8 @@ namespace SOLVEZA
                 return fPixel;
             }
 
-            // Divides out the device scale and applies the from-device ratio; with both factors
-            // from the same window they apply the DPI conversion twice.
-            return fPixel / _fPixelsPerDip * _fMILRatio;
+            // Divides out the device scale to get device-independent units.
+            return fPixel / _fPixelsPerDip;
         }
 
         /// <summary>
