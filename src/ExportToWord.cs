@@ -170,7 +170,7 @@ namespace SOLVEZA
                         continue;
 
                     // Each width is a share of the printable graph width. With every column
-                    // checked and the default 210 pt width, column 0 gets 210 * 1/36 ≈ 5.8 pt.
+                    // checked, column 0 gets 1/36 of that width.
                     fColW = _fGraphWidth * wraidos[jj];
                     Cell cell = builder.InsertCell();
                     SetCellFormat(cell, fColW);
