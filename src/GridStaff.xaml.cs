@@ -198,11 +198,12 @@ namespace SOLVEZA
             _curProfileCount = _pstFile.ExperimentPara.ProfileCount;
             // At most four columns exist, so a file with six profiles shows only the first four.
             _curProfileCount = _curProfileCount > 4 ? 4 : _curProfileCount;
-            if (newProfileCount != _curProfileCount)
+            if (newProfileCount != _curProfileCount || _lastTriggerI != _triggerI)
             {
                 _isResetGridW = true;
                 ResetGridWidth();
             }
+            _lastTriggerI = _triggerI;
         }
 
         public void SwitchDisplayMode()
@@ -537,8 +538,8 @@ namespace SOLVEZA
                     }
                     if (null != scrollViewerAutomationPeer && null != scrollViewer)
                     {
-                        // Scrolls each other visible list to the event's OldValue.
-                        scrollViewer.ScrollToVerticalOffset(oldval);
+                        // Scrolls each other visible list to the event's NewValue.
+                        scrollViewer.ScrollToVerticalOffset(newval);
                     }
                 }
             }
