@@ -117,7 +117,7 @@ namespace SOLVEZA
         /// </summary>
         public void RefreshGridView(int _selectedIndex)
         {
-            if (!App.ParallelSeismicFile.IsOpen)
+            if (App.ParallelSeismicFile == null || !App.ParallelSeismicFile.IsOpen)
                 return;
 
             // The same collection is kept and only emptied, so the ItemsSource assigned once below
