@@ -11,7 +11,7 @@ namespace SOLVEZA
             if (value == null || parameter == null)
             {
                 // A missing value or parameter gives a width of 80.
-                return 80;
+                return 80.0;
             }
             int number = 0;
             // parameter is a divisor given as text, and unparsable text counts as 1. Example: 300
@@ -24,7 +24,7 @@ namespace SOLVEZA
         {
             if (value == null || parameter == null)
             {
-                return 80;
+                return 80.0;
             }
             int number = 0;
             if (!int.TryParse(parameter as string, out number)) number = 1;
