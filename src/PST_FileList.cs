@@ -333,6 +333,10 @@ namespace SOLVEZA
         }
         public string GetFilePath(string _fileName)
         {
+            if (null==_fileLst)
+            {
+                return null;
+            }
             OneFileInfo _one = _fileLst.Find((_item) => { return _item.FileName.CompareTo(_fileName) == 0; });
             if (null == _one)
             {
