@@ -218,40 +218,39 @@ namespace SOLVEZA
             if (!string.IsNullOrEmpty(_proName))
             {
                 // UTF-16 takes 2 bytes per char. A 50-char name fills its 100-byte slot, and the
-                // next field starts at 100. Nothing here limits the length, so callers must keep
-                // each value within its slot.
-                Encoding.Unicode.GetBytes(_proName, 0, _proName.Length, bytes, 0);
+                // next field starts at 100. Longer values are cut to fit their slot.
+                Encoding.Unicode.GetBytes(_proName, 0, Math.Min(_proName.Length, 50), bytes, 0);
             }
             if (!string.IsNullOrEmpty(_boltNumber))
             {
-                Encoding.Unicode.GetBytes(_boltNumber, 0, _boltNumber.Length, bytes, 100);
+                Encoding.Unicode.GetBytes(_boltNumber, 0, Math.Min(_boltNumber.Length, 50), bytes, 100);
             }
             if (!string.IsNullOrEmpty(_testUnits))
             {
-                Encoding.Unicode.GetBytes(_testUnits, 0, _testUnits.Length, bytes, 200);
+                Encoding.Unicode.GetBytes(_testUnits, 0, Math.Min(_testUnits.Length, 50), bytes, 200);
             }
             if (!string.IsNullOrEmpty(_constructUnits))
             {
-                Encoding.Unicode.GetBytes(_constructUnits, 0, _constructUnits.Length, bytes, 300);
+                Encoding.Unicode.GetBytes(_constructUnits, 0, Math.Min(_constructUnits.Length, 50), bytes, 300);
             }
             if (!string.IsNullOrEmpty(_testPerson))
             {
                 // The tester slot is only 32 bytes, which is 16 chars.
-                Encoding.Unicode.GetBytes(_testPerson, 0, _testPerson.Length, bytes, 400);
+                Encoding.Unicode.GetBytes(_testPerson, 0, Math.Min(_testPerson.Length, 16), bytes, 400);
             }
 
             if (!string.IsNullOrEmpty(_remark))
             {
-                Encoding.Unicode.GetBytes(_remark, 0, _remark.Length, bytes, 432);
+                Encoding.Unicode.GetBytes(_remark, 0, Math.Min(_remark.Length, 50), bytes, 432);
             }
             if (!string.IsNullOrEmpty(_testDate))
             {
                 // ASCII: one byte per char. Non-ASCII characters are written as '?'.
-                Encoding.ASCII.GetBytes(_testDate, 0, _testDate.Length, bytes, 532);
+                Encoding.ASCII.GetBytes(_testDate, 0, Math.Min(_testDate.Length, 10), bytes, 532);
             }
             if (!string.IsNullOrEmpty(_testTime))
             {
-                Encoding.ASCII.GetBytes(_testTime, 0, _testTime.Length, bytes, 542);
+                Encoding.ASCII.GetBytes(_testTime, 0, Math.Min(_testTime.Length, 8), bytes, 542);
             }
             return true;
         }

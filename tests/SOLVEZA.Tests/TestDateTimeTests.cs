@@ -24,5 +24,16 @@ namespace SOLVEZA.Tests
             Assert.Equal(("2026-12-13", "21:30:05"), (read.TestDate, read.TestTime));
             Assert.Equal(when, ShareElement.StrToDateTime(read.TestDate + " " + read.TestTime));
         }
+
+        [Fact]
+        public void A_tester_name_longer_than_its_field_is_cut_and_leaves_the_remark_whole()
+        {
+            byte[] bytes = new byte[678];
+            new ProjectParamerter { TestPerson = "Zhang San, Li Si and Wang Wu", Remark = "pile 12" }.GetBytes(ref bytes);
+
+            ProjectParamerter read = new ProjectParamerter();
+            Assert.True(read.Initialized(bytes, ""));
+            Assert.Equal(("Zhang San, Li Si", "pile 12"), (read.TestPerson, read.Remark));
+        }
     }
 }
