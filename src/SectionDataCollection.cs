@@ -111,9 +111,9 @@ namespace SOLVEZA
             {
                 if (_datalst == null || _datalst.Count == 0)
                     return 0.0f;
-                // The bounds check tests the head index, not the tail. The loop then walks
+                // The bounds check tests the tail index. The loop then walks
                 // backward from the tail to the first non-null element.
-                if (_iHeadIndex < 0 || _iHeadIndex >= _datalst.Count)
+                if (_iTailIndex < 0 || _iTailIndex >= _datalst.Count)
                     return 0.0f;
 
                 for (int iLoopIndex = _iTailIndex; iLoopIndex >= 0; iLoopIndex--)
@@ -161,7 +161,8 @@ namespace SOLVEZA
 
             for (int iLoopIndex = 0; iLoopIndex < _datalst.Count; iLoopIndex++)
             {
-                _datalst[iLoopIndex].Clear();
+                if (null != _datalst[iLoopIndex])
+                    _datalst[iLoopIndex].Clear();
                 _datalst[iLoopIndex] = null;
             }
             _datalst.Clear();
@@ -185,6 +186,8 @@ namespace SOLVEZA
             // Clear(false) keeps the list object, so the loop below has a list to add into. The
             // elements are added by reference and are not duplicated.
             this.Clear(false);
+            if (this._datalst == null)
+                this._datalst = new List<DataElement>();
 
             this._sectionFlag = section.SectionFlag;
 
