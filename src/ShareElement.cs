@@ -413,6 +413,8 @@ namespace SOLVEZA
                   else
                   File.Delete(item);
               }
+           foreach (var sub in Directory.GetDirectories(strDir))
+               EmptyDirectory(sub, true);
            if(bRemoveDir)   
            Directory.Delete(strDir);
 
