@@ -169,7 +169,7 @@ namespace SOLVEZA
             e.Handled = true;
 
             ParallelSeismicFile pFile = App.ParallelSeismicFile;
-            if (pFile != null && pFile.IsOpen && _dataEle != null)
+            if (pFile != null && pFile.IsOpen && _dataEle != null && App.DisplaySetting.WaveMode == WAVEMODE.Time)
             {
                 //将X轴坐标转为时间
                 int ptClick = (int)(Convert.ToInt32((pt.X - _delayX) / _pixelRadioX) * _dataEle.SampleInterval);
