@@ -321,8 +321,10 @@ namespace SOLVEZA
             {
                 for (int i = 0; i < _dataEles.Count; ++i)
                     _dataEles[i] = null;
+                _dataEles.Clear();
             }
-            _dataEles.Clear();
+            else
+                _dataEles = new List<DataElement>();
         }
 
         private bool IsSegmentVaild(int[] _segments, int len)
