@@ -149,6 +149,7 @@ namespace SOLVEZA
 					}
 					trendLines = null;
 				}
+				IsDisposed = true;
 			}
 		}
 		#endregion
