@@ -17,6 +17,7 @@ namespace SOLVEZA
         private string Prompt = "正在执行任务中,请稍后.....";
         private System.Windows.Media.Animation.Storyboard showClockFaceStoryboard;
         private System.Windows.Media.Animation.Storyboard hideClockFaceStoryboard;
+        private volatile bool isClosed;
         public WaitWindow()
         {
             InitializeComponent();
@@ -32,6 +33,7 @@ namespace SOLVEZA
             // shrink storyboard is started.
             Closed += (s, ev) =>
                 {
+                    isClosed = true;
                     showClockFaceStoryboard.Stop(this);
                     hideClockFaceStoryboard.Begin(this);
                 };
@@ -57,6 +59,10 @@ namespace SOLVEZA
         private void ContinueFetch()
         {
             System.Threading.Thread.Sleep(1000);
+            if (isClosed)
+            {
+                return;
+            }
             // tbPrompt belongs to the UI thread, so the worker may only change it through the
             // Dispatcher.
             this.tbPrompt.Dispatcher.BeginInvoke((Action)(() =>
@@ -64,8 +70,8 @@ namespace SOLVEZA
                     Prompt = this.NewPrompt;
                     this.tbPrompt.Text = Prompt;
                 }));
-            // Each tick queues the next one, which keeps the dots cycling for as long as the
-            // process runs.
+            // Each tick queues the next one, which keeps the dots cycling until the window
+            // is closed.
             StartClockHandler handler = new StartClockHandler(this.ContinueFetch);
             handler.BeginInvoke(null, null);
         }
