@@ -159,6 +159,10 @@ namespace SOLVEZA
         }
         private void MatualCheckValidation()
         {
+            if (_distanceRuler == null)
+            {
+                return;
+            }
             // Equality counts as invalid here, matching bCanEqual being false on this rule.
             if (MyMath.GreaterThanEqual(App.PSTConfig.InsertStepDepth, (float)_distanceRuler.MaxValue))
             {
