@@ -17,12 +17,12 @@ namespace SOLVEZA
         /// BL end ≤ MaxDepth, with equality allowed.
         /// </summary>
         private CLayers _layers;
-        private CDepthRangeValidationRule _PBSRuler;
-        private CDepthRangeValidationRule _PBRuler;
-        private CDepthRangeValidationRule _BLRuler;
-        private CDepthRangeValidationRule _BLERuler;
+        private CDepthRangeValidationRule _PBSRuler = new CDepthRangeValidationRule();
+        private CDepthRangeValidationRule _PBRuler = new CDepthRangeValidationRule();
+        private CDepthRangeValidationRule _BLRuler = new CDepthRangeValidationRule();
+        private CDepthRangeValidationRule _BLERuler = new CDepthRangeValidationRule();
         /// <summary>
-        /// These bindings carry no validation rules, and the four rule fields stay unset.
+        /// These bindings carry no validation rules, and the four rule fields hold default rules that no binding uses.
         /// </summary>
         public WinTrendencyLayers()
         {
