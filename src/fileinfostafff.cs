@@ -84,8 +84,8 @@ namespace SOLVEZA
             SwitchPileShape(this.TestFileInfo.nPileShape);
             if (App.ParallelSeismicFile != null)
             {
-                // _expParamerter stays null if no file exists at load time, and UpdateData would
-                // then throw.
+                // _expParamerter stays null if no file exists at load time; UpdateData takes it
+                // again from the current file.
                 _expParamerter = App.ParallelSeismicFile.ExperimentPara;
             }
         }
@@ -98,10 +98,11 @@ namespace SOLVEZA
         public bool UpdateData(bool bSaveAndValidate = true)
         {
             // Returns false and changes nothing when no file is open.
-            if (!App.ParallelSeismicFile.IsOpen)
+            if (App.ParallelSeismicFile == null || !App.ParallelSeismicFile.IsOpen)
             {
                 return false;
             }
+            _expParamerter = App.ParallelSeismicFile.ExperimentPara;
 
             // 从数据面板上更新到数据模型中.
             if (bSaveAndValidate)
@@ -115,34 +116,41 @@ namespace SOLVEZA
                 App.ParallelSeismicFile.ProParameter.BoltNumber = TestFileInfo.StrBoltNumber;
 
                 // 实验参数.
-                _expParamerter.PileShape = System.Convert.ToByte(TestFileInfo.nPileShape);
-                if (TestFileInfo.nPileShape == 0)
+                try
                 {
-                    // int.Parse throws FormatException on empty or non-numeric input. A round pile
-                    // uses the diameter, a square pile uses length by width.
-                    _expParamerter.Diameter = int.Parse(TestFileInfo.StrDiameter1); 
-                }
-                else
-                {
-                    _expParamerter.Length = int.Parse(TestFileInfo.StrDiameter1);
-                    _expParamerter.Width = int.Parse(TestFileInfo.StrDiameter2);
-                }
+                    _expParamerter.PileShape = System.Convert.ToByte(TestFileInfo.nPileShape);
+                    if (TestFileInfo.nPileShape == 0)
+                    {
+                        // int.Parse throws FormatException on empty or non-numeric input. A round pile
+                        // uses the diameter, a square pile uses length by width.
+                        _expParamerter.Diameter = int.Parse(TestFileInfo.StrDiameter1); 
+                    }
+                    else
+                    {
+                        _expParamerter.Length = int.Parse(TestFileInfo.StrDiameter1);
+                        _expParamerter.Width = int.Parse(TestFileInfo.StrDiameter2);
+                    }
 
-                // The single test depth maps to the start depth when moving down (0) and to the
-                // end depth when moving up.
-                if (_expParamerter.ShiftDirection == 0)
-                {
-                    _expParamerter.StartDepth = float.Parse(TestFileInfo.StrTestDepth); 
-                }
-                else
-                {
-                    _expParamerter.EndDepth = float.Parse(TestFileInfo.StrTestDepth);
-                }
+                    // The single test depth maps to the start depth when moving down (0) and to the
+                    // end depth when moving up.
+                    if (_expParamerter.ShiftDirection == 0)
+                    {
+                        _expParamerter.StartDepth = float.Parse(TestFileInfo.StrTestDepth); 
+                    }
+                    else
+                    {
+                        _expParamerter.EndDepth = float.Parse(TestFileInfo.StrTestDepth);
+                    }
 
-                // The hole spacing is entered in metres and stored in thousandths. For example
-                // 1.25 becomes 1250, and any fraction below that is truncated.
-                float holeDistance = float.Parse(TestFileInfo.StrHoleDistance) * 1000;
-                _expParamerter.HoleDistance = (int)holeDistance;
+                    // The hole spacing is entered in metres and stored in thousandths. For example
+                    // 1.25 becomes 1250, and any fraction below that is truncated.
+                    float holeDistance = float.Parse(TestFileInfo.StrHoleDistance) * 1000;
+                    _expParamerter.HoleDistance = (int)holeDistance;
+                }
+                catch (System.FormatException)
+                {
+                    return false;
+                }
                 _expParamerter.ConcreteGrade = ShareElement.IndexToConreteGrade(TestFileInfo.nConreteGrade); 
 
             
