@@ -77,10 +77,12 @@ namespace SOLVEZA
         {
             // After Close this instance skips all writes. The next GetInstance call builds a new
             // logger, and that constructor assigns the shared _syncRoot again.
-            _syncRoot = null;//锁
-            _isVaild = false;
-            NULL = null;
-            _logInstance = null;
+            lock (_syncRoot)//锁
+            {
+                _isVaild = false;
+                NULL = null;
+                _logInstance = null;
+            }
 
         }
 
@@ -196,7 +198,8 @@ namespace SOLVEZA
         /// <summary>
         /// The month form is not zero-padded, so month 3 gives year followed by "3", and month 12
         /// gives year followed by "12". The day form follows the current culture's short date
-        /// pattern. An unlisted cycle value leaves the date part out of the name.
+        /// pattern, with slashes and backslashes turned into dashes. An unlisted cycle value
+        /// leaves the date part out of the name.
         /// </summary>
         private void GenerateLogPath()
         {
@@ -211,7 +214,7 @@ namespace SOLVEZA
                     szDate = String.Format("{0}{1}", _lastDate.Year, _lastDate.Month);
                     break;
                 case UPDATECYCLE.Update_Day:
-                    szDate = _lastDate.ToShortDateString();
+                    szDate = _lastDate.ToShortDateString().Replace('/', '-').Replace('\\', '-');
                     break;
             }
             _logpath = _logDir + "\\log_" + szDate + ".log";
