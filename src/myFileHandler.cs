@@ -36,9 +36,11 @@ namespace SOLVEZA
                 do
                 {
                     /*从源文件中读取数据*/
-                    fsIn.Read(bytBuffer, 0, (int)nleftLen);
+                    int nRead = fsIn.Read(bytBuffer, 0, (int)nleftLen);
+                    if (nRead <= 0)
+                        break;
                     /*数据写入目标文件中*/
-                    fsOut.Write(bytBuffer, 0, (int)nleftLen);
+                    fsOut.Write(bytBuffer, 0, nRead);
 
                     /*移动当前文件指针*/
                     ncurPos = fsIn.Position;
