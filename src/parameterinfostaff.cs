@@ -103,7 +103,7 @@ namespace SOLVEZA
             List<FileTreeNode> rootLst = new List<FileTreeNode>();
 
             PST_FileList fileLst = App.PST_Project.FileLst;
-            string activeFile = App.ParallelSeismicFile.FilePath;
+            string activeFile = App.ParallelSeismicFile != null ? App.ParallelSeismicFile.FilePath : null;
 
             FileTreeNode male = new FileTreeNode()
             {
@@ -118,7 +118,7 @@ namespace SOLVEZA
                 {
                     DispayName = fileLst[i].FileName,
                     Name = fileLst[i].FilePath,
-                    Icon = activeFile.CompareTo(fileLst[i].FilePath) == 0 ? SELECTITEM_ICON : TREEITEM_ICON,
+                    Icon = string.Compare(activeFile, fileLst[i].FilePath) == 0 ? SELECTITEM_ICON : TREEITEM_ICON,
                     AnalysizeFlag = fileLst[i].IsAnalysized ? "*" : "",
                 };
                 // The selected node is recognised by its icon string, so the icon constants double
