@@ -51,9 +51,9 @@ namespace SOLVEZA
         public void StartClock()
         {
             StartClockHandler handler = new StartClockHandler(this.ContinueFetch);
-            // The delegate's BeginInvoke runs ContinueFetch on a thread-pool thread, so the
-            // one-second sleeps never block the UI thread.
-            handler.BeginInvoke(null, null);
+            // ContinueFetch runs on a thread-pool thread, so the one-second sleeps never block the
+            // UI thread.
+            System.Threading.Tasks.Task.Run(() => handler());
         }
         public delegate void StartClockHandler();
         private void ContinueFetch()
@@ -73,7 +73,7 @@ namespace SOLVEZA
             // Each tick queues the next one, which keeps the dots cycling until the window
             // is closed.
             StartClockHandler handler = new StartClockHandler(this.ContinueFetch);
-            handler.BeginInvoke(null, null);
+            System.Threading.Tasks.Task.Run(() => handler());
         }
         /// <summary>
         /// Number of trailing dots, e.g. "abc..." gives 3; -1 when Prompt is null or empty.
