@@ -512,7 +512,6 @@ namespace SOLVEZA
         private void OnSrollBarPosChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
             GridUnitStaff grid = sender as GridUnitStaff;
-            double oldval = (double)e.OldValue;
             double newval = (double)e.NewValue;
 
             // Covers all four list views. The visibility check filters out the inactive ones.
