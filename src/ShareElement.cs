@@ -400,21 +400,19 @@ namespace SOLVEZA
         {
            if(!Directory.Exists(strDir))
               return;
-           // GetFiles lists files only, so the Directory.Exists branch below is never reached.
-           var str=  Directory.GetFiles(strDir, "*.*", SearchOption.TopDirectoryOnly);
+           // Files and subfolders are both listed; each subfolder is emptied and removed.
+           var str=  Directory.GetFileSystemEntries(strDir, "*.*", SearchOption.TopDirectoryOnly);
                if(null == str)
                 return;
               foreach (var item in str)
               {
                   if (Directory.Exists(item))
                   {
-                      EmptyDirectory(strDir, true);
+                      EmptyDirectory(item, true);
                   }
                   else
                   File.Delete(item);
               }
-           foreach (var sub in Directory.GetDirectories(strDir))
-               EmptyDirectory(sub, true);
            if(bRemoveDir)   
            Directory.Delete(strDir);
 
