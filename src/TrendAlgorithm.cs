@@ -13,12 +13,11 @@ namespace SOLVEZA
         /// </summary>
         public static void swap(ref TrendPointF p1, ref TrendPointF p2)
         {
-            // Coordinates are exchanged inside the two objects rather than by swapping references.
-            // Every other holder of these instances sees the exchange, so the methods below also
-            // reorder the point objects their callers passed in.
-            TrendPointF tmp = new TrendPointF(p1.x, p1.y);
-            p1.x = p2.x; p1.y = p2.y;
-            p2.x = tmp.x; p2.y = tmp.y;
+            // The references are exchanged, so the point objects the callers hold keep their
+            // coordinates.
+            TrendPointF tmp = p1;
+            p1 = p2;
+            p2 = tmp;
         }
 
         /// <summary>
@@ -253,9 +252,13 @@ namespace SOLVEZA
                 return -1;
             }
 
-            // DeepOverlap reorders the coordinates of these same point objects, so from here each
-            // segment runs from its smaller end. Its non-zero codes are returned unchanged: 1 for
-            // full coincidence, and -2 or -3 when one depth range lies strictly inside the other.
+            // 先保证起点的x、y永远不比终点小
+            if (p1 > p2) { swap(ref p1, ref p2); }
+            if (p3 > p4) { swap(ref p3, ref p4); }
+
+            // From here each segment runs from its smaller end. DeepOverlap's non-zero codes are
+            // returned unchanged: 1 for full coincidence, and -2 or -3 when one depth range lies
+            // strictly inside the other.
             int DeepResult = DeepOverlap(p1, p2, p3, p4);
             if (DeepResult != 0)
             {
@@ -599,13 +602,21 @@ namespace SOLVEZA
                 return 0;
             }
 
+            // A point whose foot falls beyond either end is not on the segment, and its distance
+            // is the one to the nearer end.
+            double along = (p1.x - ps.x) * (pe.x - ps.x) + (p1.y - ps.y) * (pe.y - ps.y);
+            if (along < 0 || along > Distance(ps, pe) * Distance(ps, pe))
+            {
+                dis = Math.Min(Distance(p1, ps), Distance(p1, pe));
+                return 1;
+            }
+
             TrendPointF va = new TrendPointF((ps.x - p1.x), (ps.y - p1.y));
             TrendPointF vb = new TrendPointF((pe.x - p1.x), (pe.y - p1.y));
 
             double refe = va ^ (vb);
 
-            // Only the cross product is tested. A point collinear with ps and pe but beyond either
-            // end also returns 0 with dis 0.
+            // The foot lies within the segment here, so a zero cross product puts the point on it.
             if (MyMath.Equal(refe, 0))
             {
                 return 0;
@@ -634,7 +645,6 @@ namespace SOLVEZA
         {
             // 先保证起点的x、y永远不比终点小
             if (p1 > p2) { swap(ref p1, ref p2); }
-            // These swaps reorder the caller's point objects as well.
             if (p3 > p4) { swap(ref p3, ref p4); }
 
             if (p1 == p3 && p2 == p4)

@@ -363,7 +363,7 @@ namespace SOLVEZA
         private void swap()
         {
             // Only a strictly deeper start is swapped; equal depths keep their order. The points
-            // are swapped by coordinates together with the scalar fields.
+            // are swapped together with the scalar fields.
             if (_startDepth > _endDepth) // 特别处理同一深度下起点在终点左边的情况
             {
                 float ftime = _startTimeI;
