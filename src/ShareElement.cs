@@ -111,7 +111,8 @@ namespace SOLVEZA
         {
             if ((null == fs) || (!fs.CanWrite))
                 return;
-            // A null or empty string is written as two NUL characters, so the stored length is 2.
+            // A null or empty string is written as two NUL characters, so the stored length is 4
+            // bytes.
             if (string.IsNullOrEmpty(__str))
                 __str = "\0\0";
 
@@ -122,13 +123,12 @@ namespace SOLVEZA
             byteLen = (byteLen < 4) ? 4 : byteLen;
             byte[] _strBytes = new byte[byteLen];
 
-            MyBitConvert.Int32InBytes(_strLen, _strBytes, 0);
+            MyBitConvert.Int32InBytes(_strLen * 2, _strBytes, 0);
             fs.Write(_strBytes, 0, 4);
 
             Encoding.Unicode.GetBytes(__str, 0, _strLen, _strBytes, 0);
-            // Only _strLen bytes are written although UTF-16 needs two per character. ReadString
-            // reads the same byte count, so the two stay in step with each other.
-            fs.Write(_strBytes, 0, _strLen);
+            // UTF-16 takes two bytes per character; the prefix above gives ReadString that count.
+            fs.Write(_strBytes, 0, _strLen * 2);
         }
 
         /// <summary>
