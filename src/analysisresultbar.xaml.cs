@@ -82,8 +82,9 @@ namespace SOLVEZA
                 // other shape. Width is loaded whatever the shape.
                 _analysisData.Diameter1 = (_pstFile.ExperimentPara.PileShape == 0) ? _pstFile.ExperimentPara.Diameter : _pstFile.ExperimentPara.Length;
                 _analysisData.Diameter2 = _pstFile.ExperimentPara.Width;
-                // Shows the deeper of the two end depths, e.g. start 0.0 and end 12.5 show 12.5.
-                _analysisData.TestDepth = Math.Max(_pstFile.ExperimentPara.StartDepth, _pstFile.ExperimentPara.EndDepth);
+                // Shows the end depth that the shift direction picks, the same one the save below
+                // writes back.
+                _analysisData.TestDepth = _pstFile.get_MaxDepth();
                 _analysisData.PileLength = _pstFile.ExperimentPara.PrePL;
                 _analysisData.ModifyPL = _pstFile.ExperimentPara.ModifyPL;
                 _analysisData.PileVelocity = _pstFile.ExperimentPara.Velocity;
