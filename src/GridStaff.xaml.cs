@@ -715,8 +715,9 @@ namespace SOLVEZA
 
             if (_curHLI == e.StaffNumber)
             {
-                // Mirrors the pick into the node info only when the edited profile is highlighted.
-                App.TestNodeInfo.fCurrentTp = e.Tp / 1000;
+                // Mirrors the pick, in µs as SingeWaveStaff shows it, into the node info only when
+                // the edited profile is highlighted.
+                App.TestNodeInfo.fCurrentTp = e.Tp;
             }
 
             OnTpChanged(e.StaffNumber, e.Depth, e.Tp);

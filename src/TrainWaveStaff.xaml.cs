@@ -805,7 +805,7 @@ namespace SOLVEZA
 
             if (_curHLI == e.StaffNumber)
             {
-                App.TestNodeInfo.fCurrentTp = e.Tp / 1000;
+                App.TestNodeInfo.fCurrentTp = e.Tp;
             }
 
             OnTpChanged(e.StaffNumber, e.Depth, e.Tp);
