@@ -11,22 +11,13 @@ namespace SOLVEZA
             InitializeComponent();
         }
         /// <summary>
-        /// Only the tab that is selected when OK is clicked runs its DoSure.
+        /// Every tab runs its DoSure, so edits made on a tab that is no longer selected are kept.
         /// </summary>
         private void OnOKClick(object sender, RoutedEventArgs e)
         {
-            switch (this.tabSetting.SelectedIndex)
-            {
-                case 0:
-                    PageSetting.DoSure();
-                    break;
-                case 1:
-                    StyleSetting.DoSure();
-                    break;
-                case 2:
-                    ContentSetting.DoSure();
-                    break;
-            }
+            PageSetting.DoSure();
+            StyleSetting.DoSure();
+            ContentSetting.DoSure();
 
             base.DialogResult = true;
         }
@@ -36,23 +27,14 @@ namespace SOLVEZA
             base.DialogResult = false;
         }
         /// <summary>
-        /// As with OK, only the selected tab's DoCancel runs. It unsubscribes itself, so a later
+        /// As with OK, every tab runs its DoCancel. It unsubscribes itself, so a later
         /// DoWindowBaseClosedEvent does not restore values a second time.
         /// </summary>
         void DoCancel()
         {
-            switch (this.tabSetting.SelectedIndex)
-            {
-                case 0:
-                    PageSetting.DoCancel();
-                    break;
-                case 1:
-                    StyleSetting.DoCancel();
-                    break;
-                case 2:
-                    ContentSetting.DoCancel();
-                    break;
-            }
+            PageSetting.DoCancel();
+            StyleSetting.DoCancel();
+            ContentSetting.DoCancel();
             DoWindowBaseClosedEvent -= DoCancel;
         }
         private void Window_Loaded(object sender, RoutedEventArgs e)
