@@ -473,6 +473,7 @@ namespace SOLVEZA
             _ele.Gain = _gain;
             _ele.Tp = _tp;
             _ele.Tpe = _tpe;
+            _ele.Vp = _vp;
             _ele.Vpe = _vpe;
             _ele.IsJudge = _isJudge;
 

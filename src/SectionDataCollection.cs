@@ -18,8 +18,8 @@ namespace SOLVEZA
         private float _kbyTrigger = 1.0f;
 
         /// <summary>
-        /// Head and tail start at -1, meaning no range, until ResetRangeIndex fills them from the
-        /// first and last elements' DeepNum.
+        /// Head and tail start at -1, meaning no range, until ResetRangeIndex sets them to the
+        /// first and last list positions.
         /// </summary>
         private int _iHeadIndex = -1;
         private int _iTailIndex = -1;
@@ -210,14 +210,14 @@ namespace SOLVEZA
             if (this == null)
                 return null;
 
-            // Only references are copied into the new list. Head and tail indexes are not carried
-            // over and stay -1.
+            // Each element is cloned, so clearing or editing one collection leaves the other's
+            // readings alone. Head and tail indexes are not carried over and stay -1.
             SectionDataCollection _ret = new SectionDataCollection(this._sectionFlag);
 
             //将深度复制到新的SectionDataCollection
             foreach (var item in this._datalst)
             {
-                _ret.DataLst.Add(item);
+                _ret.DataLst.Add(item?.Clone());
             }
 
             //copy the value type data
@@ -422,8 +422,8 @@ namespace SOLVEZA
         // 排序
         public void Sort()
         {
-            // Sort relies on DataElement's own comparison. Head and tail are then reset from the
-            // DeepNum of the end elements, not from list positions.
+            // Sort relies on DataElement's own comparison. Head and tail are then reset to the
+            // first and last list positions.
             _datalst.Sort();
             ResetRangeIndex();
         }
@@ -437,8 +437,7 @@ namespace SOLVEZA
                 return;
             }
             _iTailIndex = DataLst.Count - 1;
-            _iTailIndex = _datalst[_iTailIndex].DeepNum;
-            _iHeadIndex = DataLst[0].DeepNum;
+            _iHeadIndex = 0;
         }
 
         /// <summary>
