@@ -394,9 +394,10 @@ namespace SOLVEZA
 				{
 					throw new MyFileException(PSTException.OPENFILE_FAIL);
 				}
-				// Clears earlier data first, so a failed open leaves the object empty rather than
-				// holding the previous file.
+				// Clears earlier data first, so a failed open leaves the object empty and closed
+				// rather than holding the previous file, which a later save would overwrite.
 				Clear(destroy: false);
+				IsOpen = false;
 				fileStream = new FileStream(_path, FileMode.Open, FileAccess.Read);
 				if (fileStream == null)
 				{
@@ -827,6 +828,9 @@ namespace SOLVEZA
 					}
 				}
 			}
+			// Without trend lines no analysis segment is written, so an offset kept from an earlier
+			// save is cleared and no stale lines load on the next open.
+			_segments[4] = 0;
 			if (_trendLines.TrendLineCount > 0)
 			{
 				ShareElement.memset(_buffers, 0, 4);
@@ -1403,11 +1407,12 @@ namespace SOLVEZA
 			List<DataElement> list = new List<DataElement>();
 			for (int i = 0; i < _judgelst.Count; i++)
 			{
-				// A judgment with no valid source section takes its trace from section 1.
+				// A judgment with no valid source section takes its trace from section 1, or section 0
+				// when there is only one.
 				int num2 = get_ProfileIndex(_judgelst[i].FromSection);
 				if (num2 < 0 || num2 >= ProfileCount)
 				{
-					num2 = 1;
+					num2 = (ProfileCount > 1) ? 1 : 0;
 				}
 				DataElement dataElement = _sectionlst[num2][i];
 				if (dataElement != null)
@@ -1902,11 +1907,13 @@ namespace SOLVEZA
 			{
 				return 0f;
 			}
-			if (_sectionlst[1] == null || pos_zero < 0 || pos_zero >= _sectionlst[1].DeepCount)
+			// Depths are read from section 1, or section 0 when there is only one.
+			int num = (ProfileCount > 1) ? 1 : 0;
+			if (_sectionlst[num] == null || pos_zero < 0 || pos_zero >= _sectionlst[num].DeepCount)
 			{
 				return 0f;
 			}
-			return _sectionlst[1][pos_zero].Depth;
+			return _sectionlst[num][pos_zero].Depth;
 		}
 
 		public bool IsShowAllTpByStretchCompressGrear()
