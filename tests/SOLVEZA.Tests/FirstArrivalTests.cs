@@ -62,5 +62,25 @@ namespace SOLVEZA.Tests
                 Marshal.FreeHGlobal(pSU);
             }
         }
+
+        // CRSMCallFirstWindow.Init works on sectionDatas.Clone(), resets its range and first selects TailIndex.
+        [Fact]
+        public void The_window_works_on_its_own_copy_of_the_section_and_first_selects_the_deepest_trace()
+        {
+            SectionDataCollection section = new SectionDataCollection('A');
+            for (int num = 1; num <= 3; num++)
+            {
+                DataElement trace = SyntheticTrace.Read('A', num, num * 0.5f, 100f * num, SyntheticTrace.Tone(1000, 64));
+                trace.Vp = 5000f;
+                section.AppendDataElement(trace);
+            }
+            SectionDataCollection copy = section.Clone();
+            copy.ResetRangeIndex();
+            Assert.Equal(1.5f, copy[copy.TailIndex].Depth);
+
+            section.Clear(false);
+            Assert.False(copy[0].IsInvalid());
+            Assert.Equal(5000f, copy[0].Vp);
+        }
     }
 }

@@ -139,6 +139,18 @@ namespace SOLVEZA.Tests
             Assert.Equal(new[] { 0.5f, 1.0f, 1.5f }, section.DataLst.ConvertAll(e => e.Depth));
         }
 
+        [Fact]
+        public void A_string_field_reads_back_whole()
+        {
+            FileStream fs = new FileStream(Path.Combine(_dir, "text.bin"), FileMode.Create, FileAccess.ReadWrite);
+            ShareElement.WriteString(ref fs, "桩身 pile 12");
+            fs.Seek(0, SeekOrigin.Begin);
+            string read;
+            ShareElement.ReadString(ref fs, out read);
+            fs.Close();
+            Assert.Equal("桩身 pile 12", read);
+        }
+
         private static byte[] Segment(FileStream fs, byte[] buf, int offset, string marker, int length)
         {
             fs.Seek(offset, SeekOrigin.Begin);

@@ -70,5 +70,28 @@ namespace SOLVEZA.Tests
             TrendPointF at;
             Assert.Equal(code, TrendAlgorithm.DefectIntersection(P(100, 0), P(600, 8), P(x3, y3), P(x4, y4), out at));
         }
+
+        // NewBearingLayer passes the stored pile-body line's own points.
+        [Fact]
+        public void Joining_leaves_the_points_it_is_given_as_they_were()
+        {
+            TrendPointF pileEnd = P(600, 8), pileStart = P(100, 0);
+            TrendPointF at;
+            Assert.Equal(3, TrendAlgorithm.TrendLineIntersection(pileEnd, pileStart, P(300, 6), P(1000, 9), out at));
+            Assert.Equal(539.0244, at.x, 4);
+            Assert.Equal(600, pileEnd.x);
+            Assert.Equal(8, pileEnd.y);
+        }
+
+        [Fact]
+        public void A_point_in_line_with_a_segment_but_past_its_end_is_off_it_by_the_distance_to_that_end()
+        {
+            double dis;
+            Assert.Equal(1, TrendAlgorithm.PointToLineDistance(P(4, 0), P(0, 0), P(2, 0), out dis));
+            Assert.Equal(2, dis, 6);
+            Assert.Equal(0, TrendAlgorithm.PointToLineDistance(P(1, 0), P(0, 0), P(2, 0), out dis));
+            Assert.Equal(1, TrendAlgorithm.PointToLineDistance(P(1, 1), P(0, 0), P(2, 0), out dis));
+            Assert.Equal(1, dis, 6);
+        }
     }
 }
