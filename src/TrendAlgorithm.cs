@@ -605,7 +605,7 @@ namespace SOLVEZA
             // A point whose foot falls beyond either end is not on the segment, and its distance
             // is the one to the nearer end.
             double along = (p1.x - ps.x) * (pe.x - ps.x) + (p1.y - ps.y) * (pe.y - ps.y);
-            if (along < 0 || along > Distance(ps, pe) * Distance(ps, pe))
+            if (along < 0 || along > (pe.x - ps.x) * (pe.x - ps.x) + (pe.y - ps.y) * (pe.y - ps.y))
             {
                 dis = Math.Min(Distance(p1, ps), Distance(p1, pe));
                 return 1;
